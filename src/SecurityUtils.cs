@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SecurityUtils : MonoBehaviour
+{
+	public static void Decod()
+	{
+
+    }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Icon sprite plus an optional count display.
+/// </summary>
+public class UI_AwardVideoItem : UI_AwardBaseItem
+{
+    public UISprite iconSprite_;
+    public GameObject numObj_;
+    public UILabel numLabel_;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class UI_State_AddHunger_Btn : UI_State_Add_BaseBtn
+{
+	void OnClick()
+	{
+		// Verify fills cost, target and text before the dialog reads them.
+		Verify();
+		BaseOnPress(false);
+	}
+	
+	protected override void Verify ()
+	{
+		costProperty_ = Player.Instance.addHungerCostDiamondValue_;
+		dstProperty_ = Player.Instance.hungeryValue_;
+		maxValve_ = 100;
+		infoStr_ = "info_quick_add_property_hunger";
+	}	
+}
