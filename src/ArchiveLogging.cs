@@ -15,7 +15,7 @@ public class ArchiveLogging : MonoBehaviour
     private static MD5 md5 = MD5.Create();
     public string arcName;
     private string path;
-    private Obj<int> v = null;
+    private PropertyCrypt<int> v = null;
     private List<int> records;
     private List<int> recordtimes;
 
@@ -242,7 +242,7 @@ public class ArchiveLogging : MonoBehaviour
             {
                 r += records[index];
             }
-            v = new Obj<int>(r);
+            v = new PropertyCrypt<int>(r);
         }
         int value = v.Value;
         Logger.D(this, "Get " + value + ".[" + arcName + "]");

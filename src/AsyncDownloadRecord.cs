@@ -26,7 +26,7 @@ public class AsyncDownloadRecord : MonoBehaviour {
             Logger.D(TAG, info);
 
 
-        PlayerPrefs.SetString(AsyncDownloadRecord.TAG, JsonWriter.Serialize(upinfos));
+        PlayerPrefs.SetString(AsyncDownloadRecord.TAG, JsonFx.Json.JsonWriter.Serialize(upinfos));
     }
 
     /**

@@ -17,8 +17,8 @@ public class GooglePayCallBack : MonoBehaviour
         if (state == 1)
         {
             string id = PayConfUtils.GetIdByPayKey((string)jd["id"]);
-            string exorder = PayConfUtils.GetIdByPayKey((string)jd["exorder"]);
-            MWWW.Request(MWWW.SERVERADDR + "u3d/pay/order!ok.jsp", Encoding.UTF8.GetBytes("chargePoint=" + id + "&orderno=" + exorder)).Begin();
+            string exorder = (string)jd["exorder"];
+            MWWW.Request(MWWW.SERVERADDR + "u3d/pay/order!ok.jsp", Encoding.UTF8.GetBytes("chargePoint=" + id + "&id=" + exorder)).Begin();
 
         }
 

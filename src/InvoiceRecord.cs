@@ -2,6 +2,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
+using net.zalritra.util;
 using System.IO;
 using mulova.commons;
 

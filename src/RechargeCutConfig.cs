@@ -31,7 +31,7 @@ public class RechargeCutConfig
 
         JsonData jsonData = JsonMapper.ToObject(json_str);
 
-        List<string> keys = jsonData.GetKeys();
+        List<string> keys = [..jsonData.Keys];
 
         for (int keys_i = 0; keys_i < keys.Count; keys_i++)
         {

@@ -49,7 +49,7 @@ public class RequestLevelGainBonus
 		// Only the last level in the list is sent; the whole list is passed back to the callbacks.
 		int levelNumber = targetLevelList[targetLevelList.Count-1];
 		
-		string url = "/u3d/level!gainBonus.jsp?level=" + levelNumber.ToString();
+		string url = "u3d/level!gainBonus.jsp?level=" + levelNumber.ToString();
 		LConsole.Log("请求升级的钻石币奖励 url : " + url);
 		MyWWWWithTimeOut_Request.Request(MWWW.SERVERADDR + url, OnGainBonus, OnGainBonusError, OnGainBonusTimeOut, 20f);
 	}

@@ -25,7 +25,7 @@ public class UI_RechargeUIItem : MonoBehaviour
 		}
 		else
 		{
-			UIManager.Instance.payQueue.Pay(cf_.chargeCode_,1,cf_.identifier_);
+			UIManager.Instance.payQueue.Pay(cf_.chargeCode_,1,cf_.identifier_,0,0);
 		}
 	}
 

@@ -7,7 +7,7 @@ using net.zalritra.util;
 
 public class VirtualServerUtils
 {
-    public static readonly String SERVERADDR = "http://192.168.0.104:9000/FlashGameServer/";
+    public static readonly String SERVERADDR = Environment.GetEnvironmentVariable ("LOVEGIRL_MONEY_SERVER") ?? "http://127.0.0.1:9000/FlashGameServer/";
     private static readonly String HOST = "http://localhost/";
     public static readonly String VIRTUAL_SERVER_SECKEY = "VIRTUAL_SERVER_SECKEY_PLACEHOLDER";
     private static MD5 md5 = MD5.Create ();

@@ -29,5 +29,17 @@ namespace gameserver.u3d
 		public static Byte[] levelUpgrade(Hashtable requestHeader, Dictionary<String, String> responseHeader, Byte[] postData){
 			return System.Text.Encoding.UTF8.GetBytes("{\"result\":{\"upgradesuccess\":true},\"success\":true}");
 		}
+		/// <summary>
+		/// Stands in for the game's server: the APK update check (post packagename, version). An update
+		/// waits only when GameServerConf names a newer "&lt;packagename&gt;.apk.version" (and its ".apk.url");
+		/// none is named, so the answer is {"success":true,"result":{"mustupgrade":false,"url":""}}.
+		/// </summary>
+		public static Byte[] upgrade(Hashtable requestHeader, Dictionary<String, String> responseHeader, Byte[] postData){
+			String pkg = VirtualServerUtils.GetParamValue("packagename", requestHeader, postData);
+			Version current, latest;
+			bool known = Version.TryParse(VirtualServerUtils.GetParamValue("version", requestHeader, postData) ?? String.Empty, out current);
+			bool must = known && Version.TryParse(GameServerConf.Get(pkg + ".apk.version", String.Empty), out latest) && latest > current;
+			return Encoding.UTF8.GetBytes("{\"result\":{\"mustupgrade\":" + (must ? "true" : "false") + ",\"url\":\"" + (must ? GameServerConf.Get(pkg + ".apk.url", String.Empty) : String.Empty) + "\"},\"success\":" + (pkg != null && known ? "true" : "false") + "}");
+		}
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using net.zalritra.util;
 
 namespace gameserver.u3d.pay
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Globalization;
 using UnityEngine;
+using net.zalritra.util;
 using System.Text;
 
 namespace gameserver.u3d.pay
@@ -70,6 +71,7 @@ namespace gameserver.u3d.pay
             int price = ic.price * count;
             String result = "{\"orderno\":\"" + orderno + "\",\"id\":\"" + cp + "\",\"name\":\"" + ic.name + "\",\"price\":" + price + ",\"virmoney\":" + virmoney + ",\"desc\":\"" + ic.desc + "\"}"; 
             Logger.D(typeof(order), result+", discount:"+discount+",virmoney:"+virmoney);
+            SecurityPrefs.SetString("server_order_info_" + orderno, result);
             AddOrderNo(orderno, virmoney);
             return System.Text.Encoding.UTF8.GetBytes(result);
         }
@@ -101,6 +103,7 @@ namespace gameserver.u3d.pay
             }
             int virmoney = GetOrderNoVirmoney(orderno);
             gameserverid.EarnMoney(VirtualServerUtils.GetAppName(requestHeader), virmoney);
+            SecurityPrefs.SetInt("server_order_paid_" + orderno, 1);
             DelOrderNo(orderno);
             SecurityPrefs.SetInt("my_server_pay_first", 0);
             return System.Text.Encoding.UTF8.GetBytes("SUCCESS");
@@ -136,6 +139,40 @@ namespace gameserver.u3d.pay
             int virmoney = SecurityPrefs.GetInt(orderno,0);
             Logger.D(typeof(order),"Get Virmoney by orderno:"+orderno+",v="+virmoney);
             return virmoney;
+        }
+
+        //find and isPaid stand in for the game server's handlers of those names; they answer only
+        //from the orders this virtual server recorded (getAndInfo, ok).
+        //Order state: state 1 paid, 0 waiting for the payment platform, -1 not paid or cancelled;
+        //id is empty for an order the server does not know.
+        public static Byte[] find(Hashtable requestHeader, Dictionary<String, String> responseHeader, Byte[] postData)
+        {
+            String orderno = VirtualServerUtils.GetParamValue("id", requestHeader, postData);
+            String info = String.IsNullOrEmpty(orderno) ? null : SecurityPrefs.GetString("server_order_info_" + orderno, null);
+            String id = String.Empty;
+            String cp = String.Empty;
+            int state = -1, money = 0, diamond = 0;
+            if (info != null) {
+                LitJson.JsonData o = LitJson.JsonMapper.ToObject(info);
+                id = orderno;
+                cp = o["id"].ToString();
+                money = (int)o["price"];
+                diamond = (int)o["virmoney"];
+                state = IsPendingOrder(orderno) ? 0 : SecurityPrefs.GetInt("server_order_paid_" + orderno, -1);
+            }
+            String result = "{\"state\":" + state + ",\"id\":\"" + id + "\",\"money\":" + money + ",\"diamond\":" + diamond
+                + ",\"my_diamond\":" + gameserverid.GetMoney(VirtualServerUtils.GetAppName(requestHeader)) + ",\"charge_point\":\"" + cp + "\"}";
+            Logger.D(typeof(order), result);
+            return Encoding.UTF8.GetBytes(result);
+        }
+
+        //First recharge done: {"success":..}, enciphered with the device id. This server does not sell
+        //the charge point the game asks about (6; ipayconf), so any paid order counts.
+        public static Byte[] isPaid(Hashtable requestHeader, Dictionary<String, String> responseHeader, Byte[] postData)
+        {
+            Byte[] data = Encoding.UTF8.GetBytes("{\"success\":" + (isFirst() ? "false" : "true") + "}");
+            Http.encryptbyte(data, (String)requestHeader["UID"], data.Length);
+            return data;
         }
     }
 }

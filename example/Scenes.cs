@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The scene builders: each scene is a root object per driving component, named after its type;
+/// the engine's placeholders make the rest. Types are found by name in the game assembly, so this
+/// compiles whatever the game holds; a name it does not hold is logged and skipped.
+/// </summary>
+public static class Scenes
+{
+	/// <summary>
+	/// Driving components of each small game's scene, by SmallGameConfig id (the ids
+	/// UI_SmallGame_StartButton counts: 1 photo, 2 jigsaw, 3 spot-the-difference).
+	/// </summary>
+	static readonly Dictionary<int, string[]> smallGames_ = new Dictionary<int, string[]>
+	{
+		{ 1, new[] { "PhotoMain", "Photo_UI", "WelcomeStart" } },
+		{ 3, new[] { "ZhaoChaMain", "ZhaoCha_UI", "WelcomeStart" } },
+	};
+
+	public static void Register()
+	{
+		Scene(SceneConfigTag.StartGame, "StartGame");
+		Scene(SceneConfigTag.MainScene, "UIManager", "MainGame");
+
+		// The small games' scene names are data: the sceneName column of SmallGameConfig.
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "SmallGameConfig.txt");
+		if (!File.Exists(file))
+			return;
+		string[] lines = File.ReadAllLines(file);
+		for (int i = 1; i < lines.Length; i++)
+		{
+			string[] cols = lines[i].Split('\t');
+			int id;
+			if (cols.Length < 2 || !int.TryParse(cols[0], out id))
+				continue;
+			string[] types;
+			if (!smallGames_.TryGetValue(id, out types))
+			{
+				Debug.LogWarning("Scenes: no driving components listed for small game " + id + " (" + cols[1] + ")");
+				types = new string[0];
+			}
+			Scene(cols[1], types);
+		}
+	}
+
+	static void Scene(string name, params string[] typeNames)
+	{
+		EngineHost.RegisterScene(name, () => Build(typeNames));
+	}
+
+	static void Build(string[] typeNames)
+	{
+		Assembly game = Assembly.Load("LoveGirl");
+		foreach (string typeName in typeNames)
+		{
+			Type type = game.GetType(typeName);
+			if (type == null || !typeof(Component).IsAssignableFrom(type))
+			{
+				Debug.LogWarning("Scenes: the game has no component " + typeName);
+				continue;
+			}
+			new GameObject(typeName).AddComponent(type);
+		}
+	}
+}

@@ -1,0 +1,284 @@
+// Stand-in for the Unity engine's assets and their loading: Resources, TextAsset, WWW, AssetBundle,
+// AudioSource/AudioClip, Camera, Collider, Texture/Texture2D and Material. Nothing is drawn or heard:
+// art and sound are blank objects holding their values.
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	// Loads from the Resources folder beside the game's build output: <path>.txt/.json/.bytes is a TextAsset,
+	// <path>.prefab a prefab (one component type name per line, added to a root object named after the
+	// file), anything else a blank object of the type asked for (a Texture2D where a texture or nothing is asked for).
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> loaded_ = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static Object Load(string path, System.Type type)
+		{
+			string key = path + "|" + type.FullName;
+			if (!loaded_.TryGetValue(key, out Object asset) || Object.IsNull(asset))
+				loaded_[key] = asset = Find(path, type);
+			return asset;
+		}
+
+		internal static void Clear() { loaded_.Clear(); }
+
+		static Object Find(string path, System.Type type)
+		{
+			string file = Path.Combine(Application.dataPath, "Resources", path);
+			if (type.IsAssignableFrom(typeof(TextAsset)))
+				foreach (string ext in new[] { ".txt", ".json", ".bytes" })
+					if (File.Exists(file + ext))
+						return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(path) };
+			if (type.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab"))
+				return Prefab(Path.GetFileName(path), File.ReadAllLines(file + ".prefab"));
+			if (type == typeof(Object) || type == typeof(Texture))
+				type = typeof(Texture2D);
+			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
+				return Asset(Path.GetFileName(path)).AddComponent(type);
+			if (type == typeof(GameObject))
+				return Asset(Path.GetFileName(path));
+			if (type.IsAbstract || type.GetConstructor(System.Type.EmptyTypes) == null)
+				return null;
+			Object blank = (Object)System.Activator.CreateInstance(type);
+			blank.name = Path.GetFileName(path);
+			return blank;
+		}
+
+		static GameObject Prefab(string name, string[] lines)
+		{
+			GameObject root = Asset(name);
+			foreach (string line in lines)
+			{
+				string typeName = line.Trim();
+				if (typeName.Length == 0)
+					continue;
+				System.Type t = FindType(typeName);
+				if (t == null)
+					Debug.LogWarning("Prefab " + name + ": no component type " + typeName);
+				else
+					root.AddComponent(t);
+			}
+			return root;
+		}
+
+		// A prefab object: it stays out of the scene and out of the life cycle until Instantiate copies it.
+		static GameObject Asset(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.isAsset_ = true;
+			EngineHost.objects_.Remove(go);
+			return go;
+		}
+
+		internal static System.Type FindType(string name)
+		{
+			foreach (System.Reflection.Assembly a in System.AppDomain.CurrentDomain.GetAssemblies())
+			{
+				System.Type t = a.GetType(name);
+				if (t != null && typeof(Component).IsAssignableFrom(t))
+					return t;
+			}
+			return null;
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] bytes_;
+
+		public TextAsset() : this(new byte[0]) { }
+		internal TextAsset(byte[] bytes) { bytes_ = bytes; }
+
+		public string text { get { return new StreamReader(new MemoryStream(bytes_), true).ReadToEnd(); } }
+	}
+
+	// A download: a local path or file:// URL is read at once; http(s) goes through HttpClient in the
+	// background (a coroutine may yield the WWW until isDone). responseHeaders' names are upper case.
+	public class WWW
+	{
+		static readonly HttpClient client_ = new HttpClient { Timeout = System.TimeSpan.FromSeconds(20) };
+
+		readonly string url_;
+		volatile bool done_;
+		byte[] bytes_;
+		string error_;
+		Dictionary<string, string> headers_ = new Dictionary<string, string>();
+
+		public WWW(string url) : this(url, null, null) { }
+
+		public WWW(string url, byte[] postData, Hashtable headers)
+		{
+			url_ = url;
+			if (url.StartsWith("http://") || url.StartsWith("https://"))
+			{
+				Task.Run(() => Fetch(postData, headers));
+				return;
+			}
+			string path = url.StartsWith("file://") ? new System.Uri(url).LocalPath : url;
+			try
+			{
+				bytes_ = File.ReadAllBytes(path);
+			}
+			catch (System.Exception e)
+			{
+				error_ = "Couldn't open file " + path + ": " + e.Message;
+			}
+			done_ = true;
+		}
+
+		async Task Fetch(byte[] postData, Hashtable headers)
+		{
+			try
+			{
+				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url_);
+				if (postData != null)
+					request.Content = new ByteArrayContent(postData);
+				if (headers != null)
+					foreach (DictionaryEntry h in headers)
+						if (!request.Headers.TryAddWithoutValidation(h.Key.ToString(), h.Value.ToString()) && request.Content != null)
+							request.Content.Headers.TryAddWithoutValidation(h.Key.ToString(), h.Value.ToString());
+				using (HttpResponseMessage response = await client_.SendAsync(request))
+				{
+					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
+						headers_[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
+					foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
+						headers_[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
+					bytes_ = await response.Content.ReadAsByteArrayAsync();
+					if (!response.IsSuccessStatusCode)
+						error_ = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (System.Exception e)
+			{
+				error_ = e.GetBaseException().Message;
+			}
+			done_ = true;
+		}
+
+		public string url { get { return url_; } }
+		public bool isDone { get { return done_; } }
+		public string error { get { return done_ ? error_ : null; } }
+		public byte[] bytes { get { return done_ && bytes_ != null ? bytes_ : new byte[0]; } }
+		public string text { get { return new StreamReader(new MemoryStream(bytes), true).ReadToEnd(); } }
+		public Dictionary<string, string> responseHeaders { get { return done_ ? headers_ : new Dictionary<string, string>(); } }
+
+		// No bundle format is read here: a downloaded bundle holds one blank asset, a sound where its name
+		// says mp3, else a texture.
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (!done_ || error_ != null)
+					return null;
+				string name = Path.GetFileNameWithoutExtension(new System.Uri(new System.Uri("file:///"), url_).LocalPath);
+				Object main = url_.ToLowerInvariant().Contains("mp3") ? new AudioClip() : (Object)new Texture2D();
+				main.name = name;
+				return new AssetBundle(main);
+			}
+		}
+	}
+
+	public class AssetBundle : Object
+	{
+		Object main_;
+
+		internal AssetBundle(Object main) { main_ = main; }
+
+		public Object mainAsset { get { return main_; } }
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects && !IsNull(main_))
+				main_.destroyed_ = true;
+			main_ = null;
+		}
+	}
+
+	public class AudioClip : Object
+	{
+		// A blank clip lasts no time.
+		public float length { get { return 0f; } }
+	}
+
+	// Nothing is heard: a source holds its clip and volume and knows whether it plays (a blank clip
+	// ends at once unless it loops).
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public bool loop;
+		bool playing_;
+		double start_;
+
+		public bool isPlaying
+		{
+			get { return playing_ && (loop || clip != null && EngineHost.Now - start_ < clip.length); }
+		}
+
+		public void Play()
+		{
+			playing_ = true;
+			start_ = EngineHost.Now;
+		}
+
+		public void Pause() { playing_ = false; }
+		public void Stop() { playing_ = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+
+	// An orthographic view one unit high from its middle: a screen point maps to the camera's position
+	// plus its offset from the screen centre divided by half the screen height, and back.
+	public class Camera : Behaviour
+	{
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float half = Screen.height / 2f;
+			return transform.position + new Vector3((position.x - Screen.width / 2f) / half, (position.y - half) / half, position.z);
+		}
+
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			float half = Screen.height / 2f;
+			Vector3 d = position - transform.position;
+			return new Vector3(d.x * half + Screen.width / 2f, d.y * half + half, d.z);
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+	}
+
+	public class BoxCollider : Collider { }
+
+	public class Texture : Object
+	{
+		public int width { get { return 1; } }
+		public int height { get { return 1; } }
+	}
+
+	public class Texture2D : Texture { }
+
+	public class Material : Object
+	{
+		public Texture mainTexture;
+
+		public void SetTexture(string propertyName, Texture texture)
+		{
+			if (propertyName == "_MainTex")
+				mainTexture = texture;
+		}
+
+		// Nothing is drawn, so no colour is kept.
+		public void SetColor(string propertyName, Color color) { }
+	}
+}
