@@ -22,28 +22,34 @@ public static class Program
 {
 	const int FramesAfterCommand = 3;
 
-	public static void Main()
+	/// <summary>Registers the scenes, loads the start scene and lets it settle.</summary>
+	public static void Start()
 	{
 		Scenes.Register();
 		EngineHost.LoadScene(SceneConfigTag.StartGame);
 		EngineHost.Run(0.5f);
+	}
+
+	public static void Main()
+	{
+		Start();
 		Console.WriteLine("started: " + SceneConfigTag.StartGame + ", " + EngineHost.ActiveObjects().Count + " active objects");
 
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
 		{
-			string[] args = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-			if (args.Length == 0)
-				continue;
-			if (args[0] == "quit")
+			if (line.Trim() == "quit")
 				break;
-			Console.WriteLine(Run(args));
+			if (line.Trim().Length > 0)
+				Console.WriteLine(Command(line));
 		}
 		Console.WriteLine(EngineHost.QuitRequested ? "the game quit" : "bye");
 	}
 
-	static string Run(string[] args)
+	/// <summary>One typed line (not quit), as the start reads it; returns its answer.</summary>
+	public static string Command(string line)
 	{
+		string[] args = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 		string answer;
 		switch (args[0])
 		{
@@ -158,7 +164,15 @@ public static class Program
 			MethodInfo m = t == null ? null : t.GetMethod(method, BindingFlags.Public | BindingFlags.Static);
 			if (m != null && m.GetParameters().Length == args.Length)
 			{
-				m.Invoke(null, args);
+				// As the engine does with a script's exception: logged, and the game goes on.
+				try
+				{
+					m.Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 				return true;
 			}
 		}

@@ -24,7 +24,8 @@ public static class Scenes
 	public static void Register()
 	{
 		Scene(SceneConfigTag.StartGame, "StartGame");
-		Scene(SceneConfigTag.MainScene, "UIManager", "MainGame");
+		// UI_AccessorStore: a scene object that nothing points at (MainGame.Awake finds it by type).
+		Scene(SceneConfigTag.MainScene, "UIManager", "UI_AccessorStore", "MainGame");
 
 		// The small games' scene names are data: the sceneName column of SmallGameConfig.
 		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "SmallGameConfig.txt");

@@ -28,9 +28,25 @@ namespace UnityEngine
 
 		internal static void Clear() { loaded_.Clear(); }
 
+		// The scene's data for a field that it fills: ScenePrefabs/<field>.prefab is the prefab a GameObject
+		// field points at; SceneObjects/<field>.prefab lists the components of the object a field points at.
+		internal static GameObject ScenePrefab(string field)
+		{
+			string path = "ScenePrefabs/" + field;
+			return File.Exists(FilePath(path) + ".prefab") ? (GameObject)Load(path, typeof(GameObject)) : null;
+		}
+
+		internal static List<System.Type> SceneObject(string field)
+		{
+			string file = FilePath("SceneObjects/" + field) + ".prefab";
+			return File.Exists(file) ? ComponentTypes(field, File.ReadAllLines(file)) : new List<System.Type>();
+		}
+
+		static string FilePath(string path) { return Path.Combine(Application.dataPath, "Resources", path); }
+
 		static Object Find(string path, System.Type type)
 		{
-			string file = Path.Combine(Application.dataPath, "Resources", path);
+			string file = FilePath(path);
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string ext in new[] { ".txt", ".json", ".bytes" })
 					if (File.Exists(file + ext))
@@ -53,6 +69,14 @@ namespace UnityEngine
 		static GameObject Prefab(string name, string[] lines)
 		{
 			GameObject root = Asset(name);
+			foreach (System.Type t in ComponentTypes(name, lines))
+				root.AddComponent(t);
+			return root;
+		}
+
+		static List<System.Type> ComponentTypes(string name, string[] lines)
+		{
+			List<System.Type> types = new List<System.Type>();
 			foreach (string line in lines)
 			{
 				string typeName = line.Trim();
@@ -62,9 +86,9 @@ namespace UnityEngine
 				if (t == null)
 					Debug.LogWarning("Prefab " + name + ": no component type " + typeName);
 				else
-					root.AddComponent(t);
+					types.Add(t);
 			}
-			return root;
+			return types;
 		}
 
 		// A prefab object: it stays out of the scene and out of the life cycle until Instantiate copies it.
@@ -76,7 +100,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal static System.Type FindType(string name)
+		static System.Type FindType(string name)
 		{
 			foreach (System.Reflection.Assembly a in System.AppDomain.CurrentDomain.GetAssemblies())
 			{

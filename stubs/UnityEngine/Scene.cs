@@ -205,7 +205,8 @@ namespace UnityEngine
 		static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
 		// Fills the game script's serialized reference fields that are still null. The stand-ins' own
-		// fields (NGUI, the engine) keep their defaults.
+		// fields (NGUI, the engine) keep their defaults. A GameObject field that a scene points at a prefab
+		// (Resources/ScenePrefabs/<field name>.prefab) gets that prefab, any other a new child.
 		static void Fill(Component c)
 		{
 			if (!(c is MonoBehaviour) || c.destroyed_)
@@ -230,7 +231,7 @@ namespace UnityEngine
 			return typeof(Object).IsAssignableFrom(t) && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour);
 		}
 
-		static object Placeholder(Component owner, Type type, string name)
+		static object Placeholder(Component owner, Type type, string field)
 		{
 			if (type.IsArray)
 			{
@@ -239,7 +240,7 @@ namespace UnityEngine
 					return null;
 				Array a = Array.CreateInstance(e, ArrayPlaceholders);
 				for (int i = 0; i < a.Length; i++)
-					a.SetValue(NewPlaceholder(owner, e, name + i), i);
+					a.SetValue(NewPlaceholder(owner, e, field, field + i), i);
 				return a;
 			}
 			if (!IsReference(type))
@@ -253,17 +254,22 @@ namespace UnityEngine
 				if (shared != null)
 					return shared;
 			}
-			return NewPlaceholder(owner, type, name);
+			return NewPlaceholder(owner, type, field, field);
 		}
 
-		static object NewPlaceholder(Component owner, Type type, string name)
+		static object NewPlaceholder(Component owner, Type type, string field, string name)
 		{
 			if (type == typeof(GameObject))
-				return Child(owner, name);
+				return Resources.ScenePrefab(field) ?? Child(owner, field, name);
 			if (type == typeof(Transform))
-				return Child(owner, name).transform;
+				return Child(owner, field, name).transform;
 			if (typeof(Component).IsAssignableFrom(type))
-				return type.IsAbstract ? null : Child(owner, name).AddComponent(type);
+			{
+				if (type.IsAbstract)
+					return null;
+				GameObject go = Child(owner, field, name);
+				return go.GetComponent(type) ?? go.AddComponent(type);
+			}
 			if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
 				return null;
 			Object asset = (Object)Activator.CreateInstance(type);
@@ -271,11 +277,15 @@ namespace UnityEngine
 			return asset;
 		}
 
-		static GameObject Child(Component owner, string name)
+		// A blank child, carrying the components a scene gives the field's object
+		// (Resources/SceneObjects/<field name>.prefab), where it names any.
+		static GameObject Child(Component owner, string field, string name)
 		{
 			GameObject go = new GameObject(name);
 			go.scope_ = owner.go_.scope_;
 			go.transform.parent = owner.transform;
+			foreach (Type t in Resources.SceneObject(field))
+				go.AddComponent(t);
 			return go;
 		}
 
