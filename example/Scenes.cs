@@ -13,12 +13,16 @@ public static class Scenes
 {
 	/// <summary>
 	/// Driving components of each small game's scene, by SmallGameConfig id (the ids
-	/// UI_SmallGame_StartButton counts: 1 photo, 2 jigsaw, 3 spot-the-difference).
+	/// UI_SmallGame_StartButton counts: 1 photo, 2 jigsaw, 3 spot-the-difference). An entry
+	/// "Type.field=Other" is a reference the scene holds: that GameObject field of the Type's
+	/// component points at the Other component's object (set before the placeholders fill).
 	/// </summary>
 	static readonly Dictionary<int, string[]> smallGames_ = new Dictionary<int, string[]>
 	{
-		{ 1, new[] { "PhotoMain", "Photo_UI", "WelcomeStart" } },
-		{ 3, new[] { "ZhaoChaMain", "ZhaoCha_UI", "WelcomeStart" } },
+		{ 1, new[] { "PhotoMain", "Photo_UI", "WelcomeStart", "SmallGame_CloseButton",
+			"WelcomeStart.notifyStartObj=PhotoMain", "SmallGame_CloseButton.notifyObj=PhotoMain" } },
+		{ 3, new[] { "ZhaoChaMain", "ZhaoCha_UI", "WelcomeStart", "SmallGame_CloseButton", "ZhaoCha_Bg_Btn",
+			"WelcomeStart.notifyStartObj=ZhaoChaMain", "SmallGame_CloseButton.notifyObj=ZhaoChaMain" } },
 	};
 
 	public static void Register()
@@ -56,15 +60,27 @@ public static class Scenes
 	static void Build(string[] typeNames)
 	{
 		Assembly game = Assembly.Load("LoveGirl");
+		Dictionary<string, GameObject> made = new Dictionary<string, GameObject>();
 		foreach (string typeName in typeNames)
 		{
+			if (typeName.Contains("="))
+				continue;
 			Type type = game.GetType(typeName);
 			if (type == null || !typeof(Component).IsAssignableFrom(type))
 			{
 				Debug.LogWarning("Scenes: the game has no component " + typeName);
 				continue;
 			}
-			new GameObject(typeName).AddComponent(type);
+			made[typeName] = new GameObject(typeName);
+			made[typeName].AddComponent(type);
+		}
+		foreach (string link in typeNames)
+		{
+			string[] parts = link.Split('.', '=');
+			if (parts.Length != 3 || !made.ContainsKey(parts[0]) || !made.ContainsKey(parts[2]))
+				continue;
+			Component c = made[parts[0]].GetComponent(game.GetType(parts[0]));
+			c.GetType().GetField(parts[1]).SetValue(c, made[parts[2]]);
 		}
 	}
 }

@@ -49,6 +49,12 @@ public class DynamicUIManager
 			obj.transform.parent = parent.transform;
 			obj.transform.localScale = Vector3.one;
 		}
+		else if(!ReferenceEquals(parent, null))
+		{
+			// The parent went with its scene (a script's OnDestroy while the scene unloads asks for
+			// a panel): the panel serves that call and goes too.
+			Object.Destroy(obj);
+		}
 		prefabDict_[prefabName] = obj;
 	}
 

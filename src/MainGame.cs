@@ -521,6 +521,8 @@ public class MainGame : MonoBehaviour
 	void Update()
 	{
 		AutoBackUpGame.Instance.Update();
+		GameTimeManager.Instance.Update();
+		MyWWWWithTimeOut_Request.UpdateManageList();
 		HelpManager.Instance.Update();
 		ServerTimeReRequestOnError.Update();
 		Player.Instance.moneyTree_.Update();

@@ -205,6 +205,8 @@ public class Player
 		healthValue_.OnValueChange += On_StateValue_Change;
 		moodValue_.OnValueChange -= On_StateValue_Change;
 		moodValue_.OnValueChange += On_StateValue_Change;
+		diamondValue_.OnValueChange -= On_DiamondValue_Change;
+		diamondValue_.OnValueChange += On_DiamondValue_Change;
 	}
 
 	/// <summary>
@@ -354,6 +356,25 @@ public class Player
 		else
 		{
 			UIManager.Instance.playerStateChangeEffect.Change_Sub();
+		}
+	}
+
+	/// <summary>
+	/// Diamonds are the server's: MainGame.LoadGame sets them to its balance. A change made here
+	/// alone (a refill, an outfit or lock that is no server good, a wish award) is handed on to the
+	/// in-process virtual server, so its balance stays the player's; after a purchase the server's
+	/// own balance comes back unchanged. A save being read changes nothing there.
+	/// </summary>
+	private void On_DiamondValue_Change(PropertyCrypt<int> sender, int oldValue, int newValue)
+	{
+		if (isReadSave_ || !VirtualServerUtils.IsUseVirtualServer(MWWW.SERVERADDR))
+		{
+			return;
+		}
+		int serverValue = gameserver.u3d.gameserverid.GetMoney(MWWW.APPPACKAGE);
+		if (newValue != serverValue)
+		{
+			gameserver.u3d.gameserverid.EarnMoney(MWWW.APPPACKAGE, newValue - serverValue);
 		}
 	}
 

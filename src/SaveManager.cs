@@ -1007,6 +1007,14 @@ public class SaveManager
         SecurityPrefs.Save();
 
         LConsole.Log("结束保存");
+
+        // 保存完成的回调只调用一次
+        OnSaveFinishDelegate onSaveFinish = onSaveFinishFunc_;
+        onSaveFinishFunc_ = null;
+        if (onSaveFinish != null)
+        {
+            onSaveFinish();
+        }
     }
 
     private void SaveGirl()

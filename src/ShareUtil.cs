@@ -16,7 +16,7 @@ public class ShareUtil
 
     //截图的默认保存路径
     //IOS:$APP_HOME/Library/Caches/*.png    IOS保存位置  其中APP_HOME是你的应用程序所在的目录
-    //Android:项目工程Asset目录下
+    //Android:persistentDataPath目录下
     //PC: 项目工程Assets目录同级的目录
     public static string CaptureScreen()
     {
@@ -31,7 +31,7 @@ public class ShareUtil
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            appPath = Application.dataPath;
+            appPath = Application.persistentDataPath;
         }
         else if (Application.platform == RuntimePlatform.WindowsPlayer)
         {

@@ -1,8 +1,8 @@
 // Stand-in for FingerGestures 2.x (Fatal Frog / W. Ravaine): its static gesture events, in the shapes the
-// game's handlers take. Nothing reads a touch screen here; the host raises the gestures (HostTap, HostDrag).
+// game's handlers take. Nothing reads a touch screen here; the host raises the gestures (HostTap, HostDrag*, HostPinch*).
 using UnityEngine;
 
-#pragma warning disable 67	// The stationary and pinch gestures: the host neither holds a finger still nor uses two.
+#pragma warning disable 67	// The stationary gestures: the host holds no finger still.
 
 public static class FingerGestures
 {
@@ -36,7 +36,7 @@ public static class FingerGestures
 	public static event PinchMoveEventHandler OnPinchMove;
 	public static event PinchEventHandler OnPinchEnd;
 
-	// Host entry, not the library's: how long a host gesture keeps the finger down (seconds).
+	// Host entry, not the library's: how long a host tap keeps the finger down (seconds).
 	public const float HostGestureTime = 0.1f;
 
 	// Host entry, not the library's: one finger touches pos and lifts: down, up, then a single tap.
@@ -47,20 +47,62 @@ public static class FingerGestures
 		if (OnFingerTap != null) OnFingerTap(0, pos, 1);
 	}
 
-	// Host entry, not the library's: one finger presses at from, moves to to and lifts within
-	// HostGestureTime: down, drag begin, move, drag move, up, drag end, then a swipe the way it moved.
-	public static void HostDrag(Vector2 from, Vector2 to)
+	static Vector2 dragStart_, dragPos_;
+	static float dragTime_;
+
+	// Host entries, not the library's: a drag over frames. The host calls HostDragBegin, runs frames
+	// calling HostDragMove (the last one at the end point), then HostDragEnd: down and drag begin; move and drag move; up, drag end and
+	// a swipe the way the finger went, its speed from the frame clock's time between begin and end.
+	public static void HostDragBegin(Vector2 from)
 	{
-		Vector2 delta = to - from;
+		dragStart_ = dragPos_ = from;
+		dragTime_ = Time.time;
 		if (OnFingerDown != null) OnFingerDown(0, from);
 		if (OnFingerDragBegin != null) OnFingerDragBegin(0, from, from);
-		if (OnFingerMove != null) OnFingerMove(0, to);
-		if (OnFingerDragMove != null) OnFingerDragMove(0, to, delta);
-		if (OnFingerUp != null) OnFingerUp(0, to, HostGestureTime);
+	}
+
+	public static void HostDragMove(Vector2 pos)
+	{
+		Vector2 delta = pos - dragPos_;
+		dragPos_ = pos;
+		if (OnFingerMove != null) OnFingerMove(0, pos);
+		if (OnFingerDragMove != null) OnFingerDragMove(0, pos, delta);
+	}
+
+	public static void HostDragEnd(Vector2 to)
+	{
+		float held = Time.time - dragTime_;
+		Vector2 delta = to - dragStart_;
+		if (OnFingerUp != null) OnFingerUp(0, to, held);
 		if (OnFingerDragEnd != null) OnFingerDragEnd(0, to);
 		SwipeDirection dir = Mathf.Abs(delta.x) > Mathf.Abs(delta.y)
 			? (delta.x > 0 ? SwipeDirection.Right : SwipeDirection.Left)
 			: (delta.y > 0 ? SwipeDirection.Up : SwipeDirection.Down);
-		if (OnFingerSwipe != null) OnFingerSwipe(0, from, dir, delta.magnitude / HostGestureTime);
+		if (OnFingerSwipe != null) OnFingerSwipe(0, dragStart_, dir, held > 0f ? delta.magnitude / held : 0f);
+	}
+
+	static float pinchTime_;
+
+	// Host entries, not the library's: two fingers pinch over frames. The host calls HostPinchBegin, runs
+	// frames calling HostPinchMove with the change of the fingers' distance (more than 0: apart), then
+	// HostPinchEnd: both down and pinch begin; pinch move; pinch end and both up.
+	public static void HostPinchBegin(Vector2 pos1, Vector2 pos2)
+	{
+		pinchTime_ = Time.time;
+		if (OnFingerDown != null) OnFingerDown(0, pos1);
+		if (OnFingerDown != null) OnFingerDown(1, pos2);
+		if (OnPinchBegin != null) OnPinchBegin(pos1, pos2);
+	}
+
+	public static void HostPinchMove(Vector2 pos1, Vector2 pos2, float delta)
+	{
+		if (OnPinchMove != null) OnPinchMove(pos1, pos2, delta);
+	}
+
+	public static void HostPinchEnd(Vector2 pos1, Vector2 pos2)
+	{
+		if (OnPinchEnd != null) OnPinchEnd(pos1, pos2);
+		if (OnFingerUp != null) OnFingerUp(0, pos1, Time.time - pinchTime_);
+		if (OnFingerUp != null) OnFingerUp(1, pos2, Time.time - pinchTime_);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Google Play OBB Downloader plugin (a device service). The device's expansion folder is
 // the folder "obb" in persistentDataPath, if it exists; an OBB path is given only where that file exists
-// (main.*.obb, patch.*.obb). FetchOBB would start the phone's downloader: here it is logged.
+// (main.*.obb, patch.*.obb). FetchOBB would start the phone's downloader: here it is logged (EngineHost.DeviceLog).
 using System.IO;
 using UnityEngine;
 
@@ -32,6 +32,7 @@ public class GooglePlayDownloader
 
 	public static void FetchOBB()
 	{
+		EngineHost.DeviceLog.Add("GooglePlayDownloader.FetchOBB()");
 		Debug.Log("GooglePlayDownloader.FetchOBB()");
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for NGUI 2.x UIGrid and UITable as this game modified them. Both lay out their active children
 // in name order, at Start and on the next update after repositionNow is set. The grid puts them in a row
-// cellWidth apart and keeps them, in that order, in sortedChild_ (the game's addition); the table puts them
+// cellWidth apart and keeps them, in that order, in sortedChild_ (the game's addition, saved with a prefab); the table puts them
 // in a column, each below the one before it by its widgets' height.
 using System;
 using System.Collections.Generic;
@@ -16,6 +16,12 @@ public class UIGrid : MonoBehaviour
 	void Start()
 	{
 		Reposition();
+	}
+
+	// The game keeps sortedChild_ with the prefab as its editor saved it: set when a prefab is read.
+	void OnValidate()
+	{
+		sortedChild_ = UITable.ActiveChildrenByName(transform);
 	}
 
 	void Update()

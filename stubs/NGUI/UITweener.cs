@@ -1,6 +1,7 @@
 // Stand-in for NGUI 2.x tweens (UITweener, TweenScale, TweenColor, TweenPosition) and SpringPosition. A tween
 // moves its value from `from` to `to` over `duration` on the frame clock (Time.deltaTime), then stops and
-// sends callWhenFinished to eventReceiver.
+// sends callWhenFinished to eventReceiver. As in the NGUI 2.x this game was built with, Begin keeps the
+// tween's eventReceiver and callWhenFinished (the game relies on receivers set in its prefabs).
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -23,8 +24,6 @@ public abstract class UITweener : MonoBehaviour
 			comp = go.AddComponent<T>();
 		comp.duration = duration;
 		comp.mFactor = 0f;
-		comp.eventReceiver = null;
-		comp.callWhenFinished = null;
 		comp.enabled = true;
 		return comp;
 	}

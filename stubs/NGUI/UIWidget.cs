@@ -43,7 +43,8 @@ public class UIFilledSprite : UISprite
 
 public class UITexture : UIWidget
 {
-	public Material material;
+	// A scene's texture widget holds a material; here a blank one.
+	public Material material = new Material();
 
 	// Sizes the widget to its texture.
 	public void MakePixelPerfect()

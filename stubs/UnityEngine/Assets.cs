@@ -29,17 +29,20 @@ namespace UnityEngine
 		internal static void Clear() { loaded_.Clear(); }
 
 		// The scene's data for a field that it fills: ScenePrefabs/<field>.prefab is the prefab a GameObject
-		// field points at; SceneObjects/<field>.prefab lists the components of the object a field points at.
+		// field points at; SceneObjects/<field>.prefab describes the object a field points at (see Populate).
 		internal static GameObject ScenePrefab(string field)
 		{
 			string path = "ScenePrefabs/" + field;
 			return File.Exists(FilePath(path) + ".prefab") ? (GameObject)Load(path, typeof(GameObject)) : null;
 		}
 
-		internal static List<System.Type> SceneObject(string field)
+		// Gives the field's object what SceneObjects/<field>.prefab describes, where there is such a file;
+		// receiver is the object holding the field.
+		internal static void SceneObject(string field, GameObject go, GameObject receiver)
 		{
 			string file = FilePath("SceneObjects/" + field) + ".prefab";
-			return File.Exists(file) ? ComponentTypes(field, File.ReadAllLines(file)) : new List<System.Type>();
+			if (File.Exists(file))
+				Populate(go, File.ReadAllLines(file), receiver);
 		}
 
 		static string FilePath(string path) { return Path.Combine(Application.dataPath, "Resources", path); }
@@ -52,7 +55,11 @@ namespace UnityEngine
 					if (File.Exists(file + ext))
 						return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(path) };
 			if (type.IsAssignableFrom(typeof(GameObject)) && File.Exists(file + ".prefab"))
-				return Prefab(Path.GetFileName(path), File.ReadAllLines(file + ".prefab"));
+			{
+				GameObject root = Asset(Path.GetFileName(path));
+				Populate(root, File.ReadAllLines(file + ".prefab"), root);
+				return root;
+			}
 			if (type == typeof(Object) || type == typeof(Texture))
 				type = typeof(Texture2D);
 			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform))
@@ -66,29 +73,115 @@ namespace UnityEngine
 			return blank;
 		}
 
-		static GameObject Prefab(string name, string[] lines)
+		// The plain prefab format (a .prefab file, a SceneObjects file), one object per line:
+		//   [PATH:] WORD WORD ...
+		// PATH ("a/b/c") is an object below the root, made along the path where missing, named by it (a
+		// script's field named after a child of its object points at that child); without PATH the line is
+		// about the root. Each WORD is one of:
+		//   Type               a component of that type (added where the object has none)
+		//   field=value        that field of the object's components set (a number, text, true/false, or
+		//                      "/path" below the root: that object, "/" the root)
+		//   Type>Method        a component that messages the receiver (the root, or the object holding the
+		//                      field): its eventReceiver that, its functionName Method (a slider's), or its
+		//                      callWhenFinished Method (a tween's, then added disabled to wait for its Begin)
+		//   active, inactive   the object's starting state (placeholder panels start inactive, others active)
+		// So "one component type name per line" is the plainest prefab.
+		static void Populate(GameObject root, string[] lines, GameObject receiver)
 		{
-			GameObject root = Asset(name);
-			foreach (System.Type t in ComponentTypes(name, lines))
-				root.AddComponent(t);
-			return root;
-		}
-
-		static List<System.Type> ComponentTypes(string name, string[] lines)
-		{
-			List<System.Type> types = new List<System.Type>();
 			foreach (string line in lines)
 			{
-				string typeName = line.Trim();
-				if (typeName.Length == 0)
-					continue;
-				System.Type t = FindType(typeName);
-				if (t == null)
-					Debug.LogWarning("Prefab " + name + ": no component type " + typeName);
-				else
-					types.Add(t);
+				GameObject go = root;
+				string words = line;
+				int colon = line.IndexOf(':');
+				if (colon >= 0)
+				{
+					words = line.Substring(colon + 1);
+					foreach (string part in line.Substring(0, colon).Trim().Split('/'))
+						go = ChildOf(go, part);
+				}
+				List<string> sets = new List<string>();
+				foreach (string word in words.Split(new[] { ' ', '\t' }, System.StringSplitOptions.RemoveEmptyEntries))
+				{
+					if (word == "active" || word == "inactive")
+					{
+						if (go.isAsset_)
+							go.activeSelf_ = word == "active";
+						else
+							go.SetActive(word == "active");
+						continue;
+					}
+					if (word.Contains("="))
+					{
+						sets.Add(word);
+						continue;
+					}
+					string[] parts = word.Split('>');
+					System.Type t = FindType(parts[0]);
+					if (t == null)
+					{
+						Debug.LogWarning("Prefab " + root.name + ": no component type " + parts[0]);
+						continue;
+					}
+					Component c = go.GetComponent(t) ?? go.AddComponent(t);
+					if (parts.Length > 1)
+					{
+						t.GetProperty("eventReceiver")?.SetValue(c, receiver);
+						t.GetField("functionName")?.SetValue(c, parts[1]);
+						if (t.GetField("callWhenFinished") == null)
+							continue;
+						t.GetField("callWhenFinished").SetValue(c, parts[1]);
+						if (c is Behaviour b)
+							b.enabled_ = false;
+					}
+				}
+				foreach (string set in sets)
+					SetField(root, go, set.Substring(0, set.IndexOf('=')), set.Substring(set.IndexOf('=') + 1));
 			}
-			return types;
+			// As the editor does once a prefab's values are set (a script may keep what it derives).
+			foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
+				Scene.Call(mb, "OnValidate");
+		}
+
+		// The child of that name, else a new one (an asset's child is an asset too).
+		static GameObject ChildOf(GameObject parent, string name)
+		{
+			foreach (Transform c in parent.transform.children_)
+				if (c.go_.name == name && !c.go_.destroyed_)
+					return c.go_;
+			GameObject go = parent.isAsset_ ? Asset(name) : new GameObject(name);
+			go.scope_ = parent.scope_;
+			go.transform.parent = parent.transform;
+			return go;
+		}
+
+		// A value "/a/b" is the object at that path below the root ("/" the root itself), for a field of
+		// type GameObject or of a component type (that object's component, where it has one yet).
+		static void SetField(GameObject root, GameObject go, string field, string value)
+		{
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				System.Reflection.FieldInfo f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+				if (f == null)
+					continue;
+				try
+				{
+					if (value.StartsWith("/"))
+					{
+						GameObject target = root;
+						foreach (string part in value.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries))
+							target = ChildOf(target, part);
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? target : (object)target.GetComponent(f.FieldType));
+					}
+					else
+						f.SetValue(c, System.Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				}
+				catch (System.Exception e) when (e is System.InvalidCastException || e is System.FormatException || e is System.OverflowException || e is System.ArgumentException)
+				{
+					Debug.LogWarning("Prefab " + go.name + ": " + field + " takes no value " + value);
+				}
+				return;
+			}
+			Debug.LogWarning("Prefab " + go.name + ": no field " + field);
 		}
 
 		// A prefab object: it stays out of the scene and out of the life cycle until Instantiate copies it.

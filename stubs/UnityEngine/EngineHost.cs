@@ -28,6 +28,7 @@ namespace UnityEngine
 		internal static int frame_;
 		internal static HashSet<KeyCode> keys_ = new HashSet<KeyCode>();
 		internal static HashSet<string> guiClicks_ = new HashSet<string>();
+		internal static HashSet<string> guiDrawn_ = new HashSet<string>();
 
 		static readonly Dictionary<string, System.Action> scenes_ = new Dictionary<string, System.Action>();
 		static HashSet<KeyCode> nextKeys_ = new HashSet<KeyCode>();
@@ -35,6 +36,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines_ = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> destroys_ = new List<KeyValuePair<Object, double>>();
 		static readonly List<Invocation> invokes_ = new List<Invocation>();
+		static readonly List<string[]> nativeMessages_ = new List<string[]>();
 		static bool inFrame_;
 		static string pendingScene_;
 
@@ -98,8 +100,18 @@ namespace UnityEngine
 			nextKeys_ = new HashSet<KeyCode>();
 			guiClicks_ = nextGuiClicks_;
 			nextGuiClicks_ = new HashSet<string>();
+			guiDrawn_.Clear();
 			try
 			{
+				foreach (string[] m in nativeMessages_.ToArray())
+				{
+					nativeMessages_.Remove(m);
+					GameObject go = GameObject.Find(m[0]);
+					if (go == null)
+						Debug.LogWarning("UnitySendMessage: no active object " + m[0]);
+					else
+						go.SendMessage(m[1], m[2], SendMessageOptions.DontRequireReceiver);
+				}
 				List<MonoBehaviour> scripts = Running();
 				foreach (MonoBehaviour mb in scripts)
 					if (IsRunning(mb) && !mb.started_)
@@ -152,6 +164,26 @@ namespace UnityEngine
 		// GUI.Button with this label answers true during the next frame.
 		public static void ClickGUI(string label) { nextGuiClicks_.Add(label); }
 
+		// Whether a GUI.Button with this label was drawn in the last frame.
+		public static bool GUIDrawn(string label) { return guiDrawn_.Contains(label); }
+
+		// A message from the phone's native code to a script (Unity's UnitySendMessage): delivered at the
+		// start of the next frame to the active object of that name.
+		internal static void UnitySendMessage(string objectName, string method, string message)
+		{
+			nativeMessages_.Add(new[] { objectName, method, message });
+		}
+
+		// The user presses OK (or Cancel) on the phone's open alert dialog; false where none is open.
+		public static bool AnswerDialog(bool ok)
+		{
+			string[] d = AndroidJavaObject.dialog_;
+			AndroidJavaObject.dialog_ = null;
+			if (d != null)
+				UnitySendMessage(d[0], d[1], ok ? "OK" : "Cancel");
+			return d != null;
+		}
+
 		// The phone sends the application to the background (true) or back; its focus goes and comes.
 		public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
 		public static void ApplicationFocus(bool focused) { Broadcast("OnApplicationFocus", focused); }
@@ -175,10 +207,14 @@ namespace UnityEngine
 			nextKeys_.Clear();
 			guiClicks_.Clear();
 			nextGuiClicks_.Clear();
+			guiDrawn_.Clear();
 			Acceleration = Vector3.zero;
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			QuitRequested = false;
 			DeviceLog.Clear();
+			nativeMessages_.Clear();
+			AndroidJavaObject.signedIn_ = false;
+			AndroidJavaObject.dialog_ = null;
 			Resources.Clear();
 			PlayerPrefs.Clear();
 			SystemInfo.Clear();

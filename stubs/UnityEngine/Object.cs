@@ -196,13 +196,18 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!", this);
 		}
 
-		// Calls the method on every script of this object (enabled or not), public or private.
+		// Calls the method on every script of this object (enabled or not), public or private; a method
+		// that is a coroutine runs as one.
 		bool Deliver(string methodName, object value, bool withValue)
 		{
 			bool received = false;
 			foreach (Component c in components_.ToArray())
-				if (c is MonoBehaviour mb && !c.destroyed_ && Scene.Call(mb, methodName, value, withValue, out _))
+				if (c is MonoBehaviour mb && !c.destroyed_ && Scene.Call(mb, methodName, value, withValue, out object result))
+				{
 					received = true;
+					if (result is IEnumerator routine)
+						mb.StartCoroutine(routine);
+				}
 			return received;
 		}
 	}

@@ -10,9 +10,9 @@ namespace UnityEngine
 {
 	internal static class Scene
 	{
-		// How many placeholders a null array of objects gets: the most any caller indexes (PhotoMain's hint
-		// objects: Perfect, Good, Bad, Miss).
-		const int ArrayPlaceholders = 4;
+		// How many placeholders a null array of objects gets: the most any caller reads (the money tree's
+		// eight fruits).
+		const int ArrayPlaceholders = 8;
 
 		// Components of one scene or one instantiated copy. A placeholder of a game script's type is shared
 		// within it, so references between placeholders end.
@@ -168,12 +168,21 @@ namespace UnityEngine
 				obj.destroyed_ = true;
 		}
 
+		// Until none are left: an OnDestroy may add children or components to an object going.
 		static void DestroyTree(GameObject go, bool active)
 		{
-			foreach (Transform child in go.transform.children_.ToArray())
-				DestroyTree(child.go_, active && child.go_.activeSelf_);
-			foreach (Component c in go.components_.ToArray())
-				DestroyComponent(c, active);
+			while (go.transform.children_.Count > 0 || go.components_.Exists(c => !c.destroyed_ && !(c is Transform)))
+			{
+				foreach (Transform child in go.transform.children_.ToArray())
+				{
+					DestroyTree(child.go_, active && child.go_.activeSelf_);
+					go.transform.children_.Remove(child);
+				}
+				foreach (Component c in go.components_.ToArray())
+					if (!(c is Transform))
+						DestroyComponent(c, active);
+			}
+			go.transform.destroyed_ = true;
 			go.destroyed_ = true;
 			EngineHost.objects_.Remove(go);
 		}
@@ -206,7 +215,7 @@ namespace UnityEngine
 
 		// Fills the game script's serialized reference fields that are still null. The stand-ins' own
 		// fields (NGUI, the engine) keep their defaults. A GameObject field that a scene points at a prefab
-		// (Resources/ScenePrefabs/<field name>.prefab) gets that prefab, any other a new child.
+		// (Resources/ScenePrefabs/<field name>.prefab) gets that prefab, any other a child (see Child).
 		static void Fill(Component c)
 		{
 			if (!(c is MonoBehaviour) || c.destroyed_)
@@ -245,12 +254,13 @@ namespace UnityEngine
 			}
 			if (!IsReference(type))
 				return null;
-			// A game script is shared within the scope (that ends reference cycles, and a panel is one panel
-			// wherever it is named); a stand-in's own component (a label, a sprite, a sound source) fills no
-			// fields of its own, so each field gets its own, as a scene would give it.
-			if (typeof(Component).IsAssignableFrom(type) && !IsEngineType(type))
+			// A game script is the one on the child named after the field (where the data made one), else on
+			// the owner's own object, else shared within the scope (that ends reference cycles, and a panel
+			// is one panel wherever it is named); a stand-in's own component (a label, a sprite, a sound
+			// source) fills no fields of its own, so each field gets its own, as a scene would give it.
+			if (typeof(Component).IsAssignableFrom(type) && !IsEngineType(type) && !owner.transform.children_.Exists(t => t.go_.name == field))
 			{
-				Component shared = owner.go_.scope_.Find(type) ?? (IsSingleton(type) ? FindLive(type) : null);
+				Component shared = owner.go_.GetComponent(type) ?? owner.go_.scope_.Find(type) ?? (IsSingleton(type) ? FindLive(type) : null);
 				if (shared != null)
 					return shared;
 			}
@@ -260,14 +270,14 @@ namespace UnityEngine
 		static object NewPlaceholder(Component owner, Type type, string field, string name)
 		{
 			if (type == typeof(GameObject))
-				return Resources.ScenePrefab(field) ?? Child(owner, field, name);
+				return Resources.ScenePrefab(field) ?? Child(owner, field, name, false);
 			if (type == typeof(Transform))
-				return Child(owner, field, name).transform;
+				return Child(owner, field, name, false).transform;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
 				if (type.IsAbstract)
 					return null;
-				GameObject go = Child(owner, field, name);
+				GameObject go = Child(owner, field, name, IsPanel(type));
 				return go.GetComponent(type) ?? go.AddComponent(type);
 			}
 			if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
@@ -277,15 +287,32 @@ namespace UnityEngine
 			return asset;
 		}
 
-		// A blank child, carrying the components a scene gives the field's object
-		// (Resources/SceneObjects/<field name>.prefab), where it names any.
-		static GameObject Child(Component owner, string field, string name)
+		// A panel (the game's UI_PanelBase) is held inactive by a scene until it is shown; its Awake runs then.
+		static bool IsPanel(Type type)
 		{
-			GameObject go = new GameObject(name);
-			go.scope_ = owner.go_.scope_;
-			go.transform.parent = owner.transform;
-			foreach (Type t in Resources.SceneObject(field))
-				go.AddComponent(t);
+			for (Type t = type; t != null; t = t.BaseType)
+				if (t.Name == "UI_PanelBase")
+					return true;
+			return false;
+		}
+
+		// The owner's child of that name where the scene or prefab has one (see Resources.Populate), else a
+		// blank new child (a panel inactive); either gets what the scene gives the field's object
+		// (Resources/SceneObjects/<field name>.prefab), where it says.
+		static GameObject Child(Component owner, string field, string name, bool inactive)
+		{
+			GameObject go = null;
+			foreach (Transform t in owner.transform.children_)
+				if (t.go_.name == name && !t.go_.destroyed_)
+					go = t.go_;
+			if (go == null)
+			{
+				go = new GameObject(name);
+				go.scope_ = owner.go_.scope_;
+				go.activeSelf_ = !inactive;
+				go.transform.parent = owner.transform;
+			}
+			Resources.SceneObject(field, go, owner.gameObject);
 			return go;
 		}
 

@@ -169,7 +169,11 @@ namespace UnityEngine
 
 		public static Color color = Color.white;
 
-		public static bool Button(Rect position, string text) { return EngineHost.guiClicks_.Contains(text); }
+		public static bool Button(Rect position, string text)
+		{
+			EngineHost.guiDrawn_.Add(text);
+			return EngineHost.guiClicks_.Contains(text);
+		}
 		public static void Label(Rect position, string text) { }
 		public static void DragWindow(Rect position) { }
 
@@ -189,20 +193,27 @@ namespace UnityEngine
 	}
 
 	// The device stand-in: no Java is here. Each call is logged to EngineHost.DeviceLog as
-	// "Class.Method(args)" and answers the type's default.
+	// "Class.Method(args)" and answers the type's default, but for the publisher's sign-in, share and
+	// alert dialog: PayUtils.login signs the user in (as the phone's sign-in page does once the user has)
+	// and isLogined answers so; SNSUtils.Share(objName, ...) shares and answers as the native does, by a
+	// message ShareCallBack("ok") to the object of that name at the next frame; ADUtils.AlertDialogOK and
+	// AlertDialogOKCancel(title, message, objName, method) show the phone's dialog, which the user answers
+	// (EngineHost.AnswerDialog) by a message method("OK" or "Cancel") to that object.
 	public class AndroidJavaObject
 	{
 		internal string class_;
+		internal static bool signedIn_;
+		internal static string[] dialog_;
 
-		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
+		public void CallStatic(string methodName, params object[] args) { Call(methodName, args); }
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			Record(methodName, args);
-			return default(T);
+			object answer = Call(methodName, args);
+			return answer is T t ? t : default(T);
 		}
 
-		void Record(string methodName, object[] args)
+		object Call(string methodName, object[] args)
 		{
 			string[] parts = new string[args == null ? 0 : args.Length];
 			for (int i = 0; i < parts.Length; i++)
@@ -210,6 +221,22 @@ namespace UnityEngine
 			string call = class_ + "." + methodName + "(" + string.Join(", ", parts) + ")";
 			EngineHost.DeviceLog.Add(call);
 			Debug.Log("Device: " + call);
+			switch (class_ + "." + methodName)
+			{
+				case "net.zalritra.ad.PayUtils.login":
+					signedIn_ = true;
+					return null;
+				case "net.zalritra.ad.PayUtils.isLogined":
+					return signedIn_;
+				case "net.zalritra.ad.ADUtils.AlertDialogOK":
+				case "net.zalritra.ad.ADUtils.AlertDialogOKCancel":
+					dialog_ = new[] { parts[2], parts[3] };
+					return null;
+				case "net.zalritra.ad.SNSUtils.Share":
+					EngineHost.UnitySendMessage(parts[0], "ShareCallBack", "ok");
+					return null;
+			}
+			return null;
 		}
 	}
 

@@ -36,16 +36,19 @@ namespace gameserver.u3d.pay
                 ipayconf conf = new ipayconf();
                 conf.chargePoint = "1";
                 conf.virmoney = 11;
+                conf.price = 1;
                 dic.Add(conf.chargePoint,conf);
 
                 conf = new ipayconf();
                 conf.chargePoint = "2";
                 conf.virmoney = 21;
+                conf.price = 2;
                 dic.Add(conf.chargePoint, conf);
 
                 conf = new ipayconf();
                 conf.chargePoint = "3";
                 conf.virmoney = 51;
+                conf.price = 5;
                 dic.Add(conf.chargePoint, conf);
             }
         }

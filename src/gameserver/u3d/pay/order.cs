@@ -144,7 +144,7 @@ namespace gameserver.u3d.pay
         //find and isPaid stand in for the game server's handlers of those names; they answer only
         //from the orders this virtual server recorded (getAndInfo, ok).
         //Order state: state 1 paid, 0 waiting for the payment platform, -1 not paid or cancelled;
-        //id is empty for an order the server does not know.
+        //id is empty for an order the server does not know; money is in fen (the order's price is in yuan).
         public static Byte[] find(Hashtable requestHeader, Dictionary<String, String> responseHeader, Byte[] postData)
         {
             String orderno = VirtualServerUtils.GetParamValue("id", requestHeader, postData);
@@ -156,7 +156,7 @@ namespace gameserver.u3d.pay
                 LitJson.JsonData o = LitJson.JsonMapper.ToObject(info);
                 id = orderno;
                 cp = o["id"].ToString();
-                money = (int)o["price"];
+                money = (int)o["price"] * 100;
                 diamond = (int)o["virmoney"];
                 state = IsPendingOrder(orderno) ? 0 : SecurityPrefs.GetInt("server_order_paid_" + orderno, -1);
             }

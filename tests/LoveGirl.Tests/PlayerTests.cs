@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests
+{
+	// A player past the tutorial: every event marked finished, as HelpManager records a finished one.
+	static void StartPastTutorial()
+	{
+		Game.Start();
+		foreach (HelpConfig cf in HelpConfig.dict_.Values)
+			HelpManager.Instance.eventFinishDict_[cf.eventId_] = true;
+		Game.ToMainScreen();
+	}
+
+	static string Label(string name)
+	{
+		return GameObject.Find(name).GetComponent<UILabel>().text;
+	}
+
+	// J08: a refill costs diamonds; after home and a new start both stay (the server's balance too).
+	[Fact]
+	public void RefillSurvivesHomeAndRestart()
+	{
+		string data = Game.Run(() =>
+		{
+			StartPastTutorial();
+			Game.Type("click UI_Button_Head");
+			Game.Type("click UI_State_AddMood_Btn");
+			Game.Type("click UI_InfoDialog_OK_Btn");
+			Assert.Equal("100/100", Label("moodLabel"));
+			Assert.Equal("13", Label("diamondLabel"));
+			Game.Type("click UI_FunctionPanel_HomeButton");
+			Game.Type("wait 1");
+			Assert.NotNull(Game.Find<StartGame>());
+		});
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.ToMainScreen();
+			Assert.Equal(100, Player.Instance.moodValue_.Value);
+			Assert.Equal("13", Label("diamondLabel"));
+		}, data);
+	}
+
+	// J33: the save written on pause is read on the next start (game time counted too).
+	[Fact]
+	public void PauseSavesAndStartLoads()
+	{
+		string data = Game.Run(() =>
+		{
+			StartPastTutorial();
+			Game.Type("click UI_Button_Level");
+			Game.Type("click dateItemGrid/1/button");
+			Game.Type("drag rollSprite 0 -300");
+			Game.Type("wait 10");
+			Assert.Equal("10/20", Label("heartLabel"));
+			EngineHost.ApplicationPause(true);
+		});
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.ToMainScreen();
+			Assert.Equal("10/20", Label("heartLabel"));
+			Assert.Equal("590/600", Label("actionLabel"));
+			Assert.True(GameTimeManager.Instance.time_.Value > 10);
+		}, data);
+	}
+
+	// J19: the music slider sets the music volume, the toggle mutes; the volume is kept.
+	[Fact]
+	public void VolumeIsSetAndKept()
+	{
+		string data = Game.Run(() =>
+		{
+			StartPastTutorial();
+			Game.Type("click UI_AudioVolume_Button");
+			Game.Type("drag musicSlider -75 0");
+			Game.Type("click UI_ToggleButton");
+			Assert.Equal(0.25f, UIManager.Instance.loopAudio.volume, 3);
+			Assert.False(Player.Instance.isVolumeOn);
+		});
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.ToMainScreen();
+			Assert.Equal(0.25f, UIManager.Instance.loopAudio.volume, 3);
+		}, data);
+	}
+
+	// J22 + J35: reaching level 4 activates the game (virtual server: success) and opens the award
+	// panel with the gold of levels 2-4 and the server's 5 diamonds.
+	[Fact]
+	public void LevelUpActivatesAndAwards()
+	{
+		Game.Run(() =>
+		{
+			StartPastTutorial();
+			Player.Instance.heartValueEachLevel_.Value += 90;
+			Game.Type("wait 1");
+			Assert.Equal(1, SecurityPrefs.GetInt("LevelUpHasActiveGAme", 0));
+			Assert.True(UIManager.Instance.activeGameSuccessTextObj_.activeSelf);
+			Assert.Equal("Lv4", Label("heartLevelLabel"));
+			Game.Type("click OnGetAwardButton");
+			Game.Type("click UI_InfoDialog_No_Btn");
+			Assert.Null(Game.Find<UI_AwardPanel>());
+			Assert.Equal("1450", Label("goldLabel"));
+			Assert.Equal("23", Label("diamondLabel"));
+		});
+	}
+
+	// J35 offline: no activation; "No" keeps playing with the heart points frozen.
+	[Fact]
+	public void OfflineActivationFreezesHeart()
+	{
+		Game.Run(() =>
+		{
+			StartPastTutorial();
+			EngineHost.Reachability = NetworkReachability.NotReachable;
+			Player.Instance.heartValueEachLevel_.Value += 90;
+			Game.Type("wait 1");
+			Assert.Equal(Localization.instance.Get("info_level_up_need_to_active_game"), Label("textLabel"));
+			Game.Type("click UI_InfoDialog_No_Btn");
+			Player.Instance.heartValueEachLevel_.Value += 5;
+			Assert.Equal("0/60", Label("heartLabel"));
+			Assert.Equal(0, SecurityPrefs.GetInt("LevelUpHasActiveGAme", 0));
+		});
+	}
+
+	// J34: the first start counts a login and starts the claim clock; 25 minutes later 2 claims (10 AP).
+	[Fact]
+	public void LoginAndActionPointClaim()
+	{
+		Game.Run(() =>
+		{
+			StartPastTutorial();
+			Assert.Equal(1, AchievementManager.Instance.GetConditionValue("login_count"));
+			Assert.True((DateTime.Now - SaveManager.ReadDateTime()).TotalMinutes < 1);
+			Player.Instance.actionValue_.Value = 100;
+			DateTime last = DateTime.Now.AddMinutes(-25);
+			SaveManager.SaveDateTime(last);
+			Game.Type("click addActionValueButton_");
+			Game.Type("wait 1");
+			Assert.Equal("110/600", Label("actionLabel"));
+			Assert.Equal(last.AddMinutes(20).ToString(), SaveManager.ReadDateTime().ToString());
+		});
+	}
+
+	// J36: the virtual server asks for no update, so the start button leads on again after home.
+	[Fact]
+	public void NoForcedUpdate()
+	{
+		Game.Run(() =>
+		{
+			StartPastTutorial();
+			Assert.False(CheckGameApkUpdate.IsForceUpdateApk_);
+			Game.Type("click UI_FunctionPanel_HomeButton");
+			Game.ToMainScreen();
+			Assert.NotNull(Game.Find<MainGame>());
+		});
+	}
+
+	// The OBB check of a new start (the last one's object gone).
+	static void Next()
+	{
+		UnityEngine.Object.Destroy(Game.Find<ObbValidate>().gameObject);
+		EngineHost.Frame();
+		EngineHost.DeviceLog.Clear();
+		Game.Type("click ObbValidate");
+	}
+
+	// J37: no expansion folder: alert then quit; main OBB only: asked, OK fetches; both: nothing asked.
+	[Fact]
+	public void ObbCheck()
+	{
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.Type("click ObbValidate");
+			Assert.Contains("net.zalritra.ad.ADUtils.AlertDialogOK(温馨提示, 当前外部存储设备(SDCard)是不可用, ObbValidate, Quit)", EngineHost.DeviceLog);
+			Game.Type("answer OK");
+			Assert.True(EngineHost.QuitRequested);
+
+			string obb = Path.Combine(Application.persistentDataPath, "obb");
+			Directory.CreateDirectory(obb);
+			File.WriteAllText(Path.Combine(obb, "main.1.perfectgirlfriend.obb"), "");
+			Next();
+			Assert.EndsWith("ObbValidate, ToFetchObb)", EngineHost.DeviceLog[0]);
+			Game.Type("answer OK");
+			Assert.Contains("GooglePlayDownloader.FetchOBB()", EngineHost.DeviceLog);
+
+			File.WriteAllText(Path.Combine(obb, "patch.1.perfectgirlfriend.obb"), "");
+			Next();
+			Assert.Empty(EngineHost.DeviceLog);
+		});
+	}
+
+	// J38: a button's analytics event reaches the device's statistics class.
+	[Fact]
+	public void AnalyticsReachTheDevice()
+	{
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.ToMainScreen();
+			Game.Type("click UI_AudioVolume_Button");
+			Assert.Contains("net.zalritra.statis.StatisticalUtils.onEvent(function, function_settings)", EngineHost.DeviceLog);
+		});
+	}
+}

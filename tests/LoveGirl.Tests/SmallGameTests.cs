@@ -1,0 +1,119 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SmallGameTests
+{
+	// From the small-game panel into the photo game: five taps, then the result after the 13 s
+	// round. Returns the score, which the result panel shows.
+	static int PlayPhoto()
+	{
+		Game.Type("click UI_Button_Game");
+		Game.Type("click smallGame_1");
+		Game.Type("wait 4");
+		for (int i = 0; i < 5; i++)
+		{
+			Game.Type("tap 400 300");
+			Game.Type("wait 0.5");
+		}
+		Game.Type("wait 20");
+		int score = Player.Instance.currentSmallGameScore_.Value;
+		Assert.True(score > 0);
+		Assert.Equal(score.ToString(), Game.Find<Photo_UI>().resultPanel.scoreLabel.text);
+		return score;
+	}
+
+	// Closes the result: back on the main screen the game's award (its gold and the score's gold)
+	// is added.
+	static void BackToMain()
+	{
+		int gold = Player.Instance.goldValue_.Value + 50 + Player.Instance.currentSmallGameGold_.Value;
+		Game.Type("click SmallGame_ResultPanel_CloseBtn");
+		Game.Type("wait 3");
+		Assert.NotNull(Game.Find<MainGame>());
+		Assert.Equal(gold, Player.Instance.goldValue_.Value);
+	}
+
+	// J31: the photo game and spot-the-difference (all eight found after one miss: 800 points and
+	// 10 a second left) from the small-game panel to the result and back; each counter goes up.
+	[Fact]
+	public void PhotoAndSpotTheDifferenceToResultAndBack()
+	{
+		Game.Run(() =>
+		{
+			ActivityTests.StartPastTutorial();
+			PlayPhoto();
+			BackToMain();
+			Assert.Equal(1, AchievementManager.Instance.conditionDict_["game_count_paizhao"].Value);
+
+			Game.Type("click UI_Button_Game");
+			Game.Type("click smallGame_3");
+			Game.Type("wait 5");
+			Game.Type("click ZhaoCha_Bg_Btn");
+			for (int i = 0; i < 8; i++)
+				Game.Type("click rightBtnArr" + i);
+			Game.Type("wait 6");
+			int score = Player.Instance.currentSmallGameScore_.Value;
+			Assert.Equal(0, (score - 800) % 10);
+			Assert.InRange(score, 800 + 10 * 50, 800 + 10 * 55);
+			Assert.Equal(score.ToString(), ZhaoCha_UI.Instance.resultPanel.scoreLabel.text);
+			BackToMain();
+			Assert.Equal(1, AchievementManager.Instance.conditionDict_["game_count_zhaocha"].Value);
+		});
+	}
+
+	// J32: sharing the result signs in first; the next share (after the 4 s lock) hands the
+	// screenshot file and the text with the game's link to the phone's share.
+	[Fact]
+	public void ShareSmallGameResult()
+	{
+		Game.Run(() =>
+		{
+			ActivityTests.StartPastTutorial();
+			PlayPhoto();
+			Game.Type("click resultPanel OnShareButton");
+			Assert.Contains("net.zalritra.ad.PayUtils.login()", EngineHost.DeviceLog);
+			Game.Type("wait 4");
+			Game.Type("click resultPanel OnShareButton");
+			string share = EngineHost.DeviceLog.FindLast(s => s.StartsWith("net.zalritra.ad.SNSUtils.Share("));
+			Assert.Contains("perfectgirlfriend.1.0.apk", share);
+			string file = Path.Combine(Application.persistentDataPath, "love_girl_share.png");
+			Assert.Contains(file, share);
+			Assert.True(File.Exists(file));
+		});
+	}
+
+	// J23: the first time, the ranking asks for a name; then the photo tab lists the photo score
+	// just made under that name, in my own row's colour with my rank. Opened again, it asks no more.
+	[Fact]
+	public void RankingShowsThePhotoScoreJustMade()
+	{
+		Game.Run(() =>
+		{
+			ActivityTests.StartPastTutorial();
+			int score = PlayPhoto();
+			BackToMain();
+			UI_RankingPanel panel = UIManager.Instance.rankingPanel_;
+			Game.Type("click UI_Button_Function");
+			Game.Type("click UI_Function_RankPanelButton");
+			Assert.True(panel.inputRankingNameDialog_.gameObject.activeSelf);
+			Game.Type("type nameInput_ Xiaoming");
+			Game.Type("click okButton");
+			Game.Type("wait 1");
+			Assert.False(panel.inputRankingNameDialog_.gameObject.activeSelf);
+			Game.Type("click toggleBtn_Photo_");
+			Game.Type("wait 1");
+			Assert.Equal("拍照排行", panel.panelTitleLabel_.text);
+			RankingUIItem mine = null;
+			foreach (RankingUIItem item in panel.grid_.GetComponentsInChildren<RankingUIItem>())
+				if (item.nameLabel_.text == "Xiaoming")
+					mine = item;
+			Assert.Equal(score.ToString(), mine.descLabel_.text);
+			Assert.Equal((Color)new Color32(0, 125, 200, 255), mine.nameLabel_.color);
+			Assert.Equal(mine.numLabel_.text, panel.myDescLabel_.text);
+			Game.Type("click OnCloseButton");
+			Game.Type("click UI_Function_RankPanelButton");
+			Assert.False(panel.inputRankingNameDialog_.gameObject.activeSelf);
+		});
+	}
+}
