@@ -25,6 +25,7 @@ using UnityEngine;
 ///   shake             the phone shaken, then held still
 ///   type NAME TEXT    OnInput(TEXT) to the object NAME (a UIInput: the text typed into it)
 ///   answer OK|Cancel  the user's press on the phone's open alert dialog (ADUtils.AlertDialog*)
+///   pause             the application sent to the background for a frame, then back
 ///   back              the Escape key for one frame
 ///   wait SECONDS      runs frames for that much game time
 ///   screen            the active objects, with the text of their labels
@@ -107,6 +108,12 @@ public static class Program
 				if (args.Length != 2 || args[1] != "OK" && args[1] != "Cancel")
 					return "usage: answer OK|Cancel";
 				answer = EngineHost.AnswerDialog(args[1] == "OK") ? "answered " + args[1] : "no dialog open";
+				break;
+			case "pause":
+				EngineHost.ApplicationPause(true);
+				EngineHost.Frame();
+				EngineHost.ApplicationPause(false);
+				answer = "paused and resumed";
 				break;
 			case "back":
 				EngineHost.PressKey(KeyCode.Escape);
