@@ -37,11 +37,12 @@ public class GalleryTests
 			Assert.Equal(new[] { 10, 590 }, new[] { P.heartValueEachLevel_.Value, P.actionValue_.Value });
 			Spin();
 			Assert.Equal(580, P.actionValue_.Value);
-			Assert.True(P.heartValueEachLevel_.Value > 10);
-			int heart = P.heartValueEachLevel_.Value;
+			// Slot 6 (+10) fills Lv1's 20 and starts Lv2.
+			Assert.True(P.heartLevel_.Value > 1 || P.heartValueEachLevel_.Value > 10);
+			int[] heart = { P.heartLevel_.Value, P.heartValueEachLevel_.Value };
 			P.actionValue_.Value = 5;
 			Spin();
-			Assert.Equal(heart, P.heartValueEachLevel_.Value);
+			Assert.Equal(heart, new[] { P.heartLevel_.Value, P.heartValueEachLevel_.Value });
 			Assert.Equal(Localization.instance.Get("info_small_game_not_enough_action_num"), Dialog);
 		});
 	}
