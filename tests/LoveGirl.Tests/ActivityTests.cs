@@ -4,21 +4,6 @@ using Xunit;
 
 public class ActivityTests
 {
-	// A player past the tutorial (the game saves only then): every event marked finished.
-	internal static void StartPastTutorial()
-	{
-		Game.Start();
-		foreach (HelpConfig cf in HelpConfig.dict_.Values)
-			HelpManager.Instance.eventFinishDict_[cf.eventId_] = true;
-		Game.ToMainScreen();
-	}
-
-	internal static string Info()
-	{
-		UI_InfoDialogPanel info = UIManager.Instance.infoDialogPanel;
-		return info.gameObject.activeSelf ? info.textLabel.text : null;
-	}
-
 	// Hours pass while the game is closed: every time the game and its server recorded for the
 	// growing fruits moves that far back.
 	static void Pass(double hours)
@@ -50,7 +35,7 @@ public class ActivityTests
 	static void Harvest(double hours, int state)
 	{
 		Pass(hours);
-		StartPastTutorial();
+		Game.StartPastTutorial();
 		Assert.Equal(state, Player.Instance.moneyTree_.fruitState_.Value);
 		UIManager.Instance.MoneyTreePanel.Show();
 		Game.Type("click gatherButton_");
@@ -66,10 +51,10 @@ public class ActivityTests
 	{
 		string data = Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			UIManager.Instance.MoneyTreePanel.Show();
 			Game.Type("click 003");
-			Assert.Equal("钻石不足。", Info());
+			Assert.Equal("钻石不足。", Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Assert.True(Player.Instance.moneyTree_.IsSlotEmpty());
 			Grow();
@@ -83,7 +68,7 @@ public class ActivityTests
 		Game.Run(() =>
 		{
 			Harvest(3.2, MoneyTree.State_Stole);
-			Assert.Equal("果实已经被偷走了！", Info());
+			Assert.Equal("果实已经被偷走了！", Game.Dialog);
 		}, data);
 	}
 
@@ -120,7 +105,7 @@ public class ActivityTests
 			Assert.Equal(0, Player.Instance.freeCoinCount_.Value);
 			int diamond = Player.Instance.diamondValue_.Value;
 			Game.Type("click buttonsGrid_/000");
-			Assert.Equal("花费 10 钻石许愿？", Info());
+			Assert.Equal("花费 10 钻石许愿？", Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Game.Type("wait 1");
 			Assert.Equal(diamond - 10, Player.Instance.diamondValue_.Value);
@@ -128,7 +113,7 @@ public class ActivityTests
 			// The award may be diamonds: spend down below a paid wish.
 			Player.Instance.diamondValue_.Value = 5;
 			Game.Type("click buttonsGrid_/000");
-			Assert.Equal("钻石不足，是否去充值？", Info());
+			Assert.Equal("钻石不足，是否去充值？", Game.Dialog);
 		});
 	}
 
@@ -142,7 +127,7 @@ public class ActivityTests
 	{
 		string data = Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Game.Type("click activityOpenButton_");
 			Game.Type("click itemTable_/001");
 			Game.Type("click joinButton_");
@@ -158,20 +143,20 @@ public class ActivityTests
 			Assert.Equal(0, Player.Instance.peachTreeWateringCount_.Value);
 			int before = TreeLevel;
 			Game.Type("click wateringButton");
-			Assert.Equal("今天的浇水次数已用完，是否施肥？", Info());
+			Assert.Equal("今天的浇水次数已用完，是否施肥？", Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Game.Type("wait 12");
 			Assert.Equal(8, Player.Instance.diamondValue_.Value);
 			Assert.InRange(TreeLevel, before, before + 1);
 			Game.Type("click manureButton");
-			Assert.Equal("钻石不足。", Info());
+			Assert.Equal("钻石不足。", Game.Dialog);
 
 			EngineHost.ApplicationPause(true);
 		});
 		Game.Run(() =>
 		{
 			SecurityPrefs.SetString("PeachTreeCurrent_LastTimeGiveWatering", DateTime.Now.AddDays(-1).ToBinary().ToString());
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Assert.Equal(3, Player.Instance.peachTreeWateringCount_.Value);
 		}, data);
 	}

@@ -9,11 +9,6 @@ public class GalleryTests
 {
 	static Player P { get { return Player.Instance; } }
 
-	static string Dialog
-	{
-		get { return UIManager.Instance.infoDialogPanel.gameObject.activeSelf ? UIManager.Instance.infoDialogPanel.textLabel.text : null; }
-	}
-
 	static void Spin()
 	{
 		Game.Type("drag UI_LuckyPanel 0 -300");
@@ -43,7 +38,7 @@ public class GalleryTests
 			P.actionValue_.Value = 5;
 			Spin();
 			Assert.Equal(heart, new[] { P.heartLevel_.Value, P.heartValueEachLevel_.Value });
-			Assert.Equal(Localization.instance.Get("info_small_game_not_enough_action_num"), Dialog);
+			Assert.Equal(Localization.instance.Get("info_small_game_not_enough_action_num"), Game.Dialog);
 		});
 	}
 
@@ -54,10 +49,7 @@ public class GalleryTests
 	{
 		Game.Run(() =>
 		{
-			Game.Start();
-			foreach (HelpConfig cf in HelpConfig.dict_.Values)
-				HelpManager.Instance.eventFinishDict_[cf.eventId_] = true;
-			Game.ToMainScreen();
+			Game.StartPastTutorial();
 			Game.Type("click UI_Button_AddDiamond");
 			Game.Type("click UI_FirstTimeRechargePanel OnRechargeButton");
 			Billing.AnswerPaid = true;
@@ -74,7 +66,7 @@ public class GalleryTests
 			Game.Type("click UI_Button_Level");
 			Assert.True(UIManager.Instance.dateItemList_[1].quickFinishButtonObj_.activeSelf);
 			Game.Type("click dateItemGrid/2 OnQuickFinishButtonClick");
-			Assert.Contains("60", Dialog);
+			Assert.Contains("60", Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Game.Type("wait 3");
 			Assert.Equal(diamonds - 48, P.diamondValue_.Value);
@@ -100,7 +92,7 @@ public class GalleryTests
 			Game.Type("click tabGrid/0/grid/001 OnItemClick");
 			Assert.Contains("\"[7E1818]亲密度达到2级\"", Game.Type("screen"));
 			Game.Type("click lockInfoTextItemPrefab(Clone) OnButtonClick");
-			Assert.Equal("花费 10 钻石立即解锁？", Dialog);
+			Assert.Equal("花费 10 钻石立即解锁？", Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Assert.True(AchievementManager.Instance.lock_FinishDict_[102].Value);
 			Assert.Equal(8, P.diamondValue_.Value);
@@ -108,7 +100,7 @@ public class GalleryTests
 			Game.Type("click tabGrid/0/grid/002 OnItemClick");
 			Game.Type("click lockInfoTextItemPrefab(Clone) OnButtonClick");
 			Game.Type("click UI_InfoDialog_OK_Btn");
-			Assert.Equal("钻石不足，是否去充值？", Dialog);
+			Assert.Equal("钻石不足，是否去充值？", Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Assert.NotNull(Game.Find<UI_FirstTimeRechargePanel>());
 			Assert.False(AchievementManager.Instance.lock_FinishDict_[103].Value);

@@ -45,6 +45,15 @@ public static class Game
 		Program.Start();
 	}
 
+	/// <summary>Inside Run: a player past the tutorial (every event marked finished, as HelpManager records a finished one), on the main screen.</summary>
+	public static void StartPastTutorial()
+	{
+		Start();
+		foreach (HelpConfig cf in HelpConfig.dict_.Values)
+			HelpManager.Instance.eventFinishDict_[cf.eventId_] = true;
+		ToMainScreen();
+	}
+
 	/// <summary>From the start screen to the main screen.</summary>
 	public static void ToMainScreen()
 	{
@@ -55,6 +64,12 @@ public static class Game
 	public static string Type(string line)
 	{
 		return Program.Command(line);
+	}
+
+	/// <summary>The text of the open info dialog, or null.</summary>
+	public static string Dialog
+	{
+		get { return UIManager.Instance.infoDialogPanel.gameObject.activeSelf ? UIManager.Instance.infoDialogPanel.textLabel.text : null; }
 	}
 
 	public static T Find<T>() where T : Component

@@ -3,14 +3,6 @@ using Xunit;
 
 public class InteractTests
 {
-	// A player past the tutorial: every event marked finished, as HelpManager records a finished one.
-	static void StartPastTutorial()
-	{
-		Game.Start();
-		foreach (HelpConfig cf in HelpConfig.dict_.Values)
-			HelpManager.Instance.eventFinishDict_[cf.eventId_] = true;
-		Game.ToMainScreen();
-	}
 
 	static string Clip()
 	{
@@ -23,7 +15,7 @@ public class InteractTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Player p = Player.Instance;
 			int gold = p.goldValue_.Value, hunger = p.hungeryValue_.Value;
 			Game.Type("click UI_Button_Interactive");
@@ -38,7 +30,7 @@ public class InteractTests
 			Assert.Equal(gold - 20 + 500, p.goldValue_.Value);
 			Assert.Equal(8, p.diamondValue_.Value);
 			Game.Type("click tabGrid/5/grid/0");
-			Assert.Equal(Localization.instance.Get("info_quick_remove_lock_not_enough_diamond"), UIManager.Instance.infoDialogPanel.textLabel.text);
+			Assert.Equal(Localization.instance.Get("info_quick_remove_lock_not_enough_diamond"), Game.Dialog);
 			Assert.Equal(8, p.diamondValue_.Value);
 		});
 	}
@@ -49,7 +41,7 @@ public class InteractTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			string[,] cases = { { "tap 320 700", "head_1" }, { "tap 320 200", "leg_1" }, { "tap 600 300", "empty_1" },
 				{ "drag girl 0 300", "scroll_up" }, { "pinch out", "zoom_out" }, { "shake", "roll_1" } };
 			for (int i = 0; i < cases.GetLength(0); i++)
@@ -69,7 +61,7 @@ public class InteractTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Player p = Player.Instance;
 			Game.Type("click UI_Button_Interactive");
 			Game.Type("click talkButton");
@@ -97,11 +89,11 @@ public class InteractTests
 	{
 		string data = Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Game.Type("click UI_Button_ChangeCloth");
 			Game.Type("click ClothingChangeRollTab/tabGrid/2 OnChangeButtonClick");
 			Game.Type("wait 1");
-			Assert.Equal(Localization.instance.Get("info_quick_remove_lock_not_enough_diamond"), UIManager.Instance.infoDialogPanel.textLabel.text);
+			Assert.Equal(Localization.instance.Get("info_quick_remove_lock_not_enough_diamond"), Game.Dialog);
 			Assert.False(Player.Instance.clothingBuyMap_[3].Value);
 			Game.Type("click ClothingChangeRollTab/tabGrid/1 OnChangeButtonClick");
 			Game.Type("wait 5");
@@ -124,12 +116,12 @@ public class InteractTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Player.Instance.goldValue_.Value = 10;
 			Game.Type("click UI_Button_Interactive");
 			Game.Type("click feedButton");
 			Game.Type("click tabGrid/0/grid/0");
-			Assert.Equal(Localization.instance.Get("info_not_enough_gold"), UIManager.Instance.infoDialogPanel.textLabel.text);
+			Assert.Equal(Localization.instance.Get("info_not_enough_gold"), Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Assert.Equal(Localization.instance.Get("hd_store"), UIManager.Instance.RollPanel_Interactive.title.text);
 			Assert.Equal(10, Player.Instance.goldValue_.Value);
@@ -138,7 +130,7 @@ public class InteractTests
 			Game.Type("click UI_Button_Interactive");
 			Game.Type("click talkButton");
 			Game.Type("click rootForBounds/1 OnItemClick");
-			Assert.Equal(Localization.instance.Get("info_small_game_not_enough_action_num"), UIManager.Instance.infoDialogPanel.textLabel.text);
+			Assert.Equal(Localization.instance.Get("info_small_game_not_enough_action_num"), Game.Dialog);
 			Game.Type("click UI_InfoDialog_OK_Btn");
 			Assert.False(UIManager.Instance.talkScrollTab.gameObject.activeInHierarchy);
 			Assert.Equal(Localization.instance.Get("hd_store"), UIManager.Instance.RollPanel_Interactive.title.text);

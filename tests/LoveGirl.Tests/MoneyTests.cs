@@ -9,11 +9,6 @@ public class MoneyTests
 {
 	const string TopRow = "click rechargePanel/grid_/00 OnItemClick";  // 51 diamonds, 5 元, 90% badge
 
-	static string Dialog
-	{
-		get { return UIManager.Instance.infoDialogPanel.gameObject.activeSelf ? UIManager.Instance.infoDialogPanel.textLabel.text : null; }
-	}
-
 	// The store answers paid while a runs.
 	static void Paid(Action a)
 	{
@@ -52,13 +47,13 @@ public class MoneyTests
 			Game.Type(TopRow);
 			Game.Type("wait 3");
 			Assert.Equal(18, Player.Instance.diamondValue_.Value);
-			Assert.Null(Dialog);
+			Assert.Null(Game.Dialog);
 			Paid(() => { Game.Type(TopRow); Game.Type("wait 3"); });
 			Assert.Equal(18 + 102, Player.Instance.diamondValue_.Value);
-			Assert.Equal("充值成功：5 元，获得 102 钻石。", Dialog);
+			Assert.Equal("充值成功：5 元，获得 102 钻石。", Game.Dialog);
 			EngineHost.Reachability = NetworkReachability.NotReachable;
 			Game.Type(TopRow);
-			Assert.Equal("没有网络连接。", Dialog);
+			Assert.Equal("没有网络连接。", Game.Dialog);
 		});
 	}
 

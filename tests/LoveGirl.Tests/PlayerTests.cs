@@ -5,14 +5,6 @@ using Xunit;
 
 public class PlayerTests
 {
-	// A player past the tutorial: every event marked finished, as HelpManager records a finished one.
-	static void StartPastTutorial()
-	{
-		Game.Start();
-		foreach (HelpConfig cf in HelpConfig.dict_.Values)
-			HelpManager.Instance.eventFinishDict_[cf.eventId_] = true;
-		Game.ToMainScreen();
-	}
 
 	static string Label(string name)
 	{
@@ -25,7 +17,7 @@ public class PlayerTests
 	{
 		string data = Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Game.Type("click UI_Button_Head");
 			Game.Type("click UI_State_AddMood_Btn");
 			Game.Type("click UI_InfoDialog_OK_Btn");
@@ -50,7 +42,7 @@ public class PlayerTests
 	{
 		string data = Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Game.Type("click UI_Button_Level");
 			Game.Type("click dateItemGrid/1/button");
 			Game.Type("drag rollSprite 0 -300");
@@ -74,7 +66,7 @@ public class PlayerTests
 	{
 		string data = Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Game.Type("click UI_AudioVolume_Button");
 			Game.Type("drag musicSlider -75 0");
 			Game.Type("click UI_ToggleButton");
@@ -96,7 +88,7 @@ public class PlayerTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Player.Instance.heartValueEachLevel_.Value += 90;
 			Game.Type("wait 1");
 			Assert.Equal(1, SecurityPrefs.GetInt("LevelUpHasActiveGAme", 0));
@@ -116,7 +108,7 @@ public class PlayerTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			EngineHost.Reachability = NetworkReachability.NotReachable;
 			Player.Instance.heartValueEachLevel_.Value += 90;
 			Game.Type("wait 1");
@@ -134,7 +126,7 @@ public class PlayerTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Assert.Equal(1, AchievementManager.Instance.GetConditionValue("login_count"));
 			Assert.True((DateTime.Now - SaveManager.ReadDateTime()).TotalMinutes < 1);
 			Player.Instance.actionValue_.Value = 100;
@@ -153,7 +145,7 @@ public class PlayerTests
 	{
 		Game.Run(() =>
 		{
-			StartPastTutorial();
+			Game.StartPastTutorial();
 			Assert.False(CheckGameApkUpdate.IsForceUpdateApk_);
 			Game.Type("click UI_FunctionPanel_HomeButton");
 			Game.ToMainScreen();

@@ -41,7 +41,7 @@ public class SmallGameTests
 	{
 		Game.Run(() =>
 		{
-			ActivityTests.StartPastTutorial();
+			Game.StartPastTutorial();
 			PlayPhoto();
 			BackToMain();
 			Assert.Equal(1, AchievementManager.Instance.conditionDict_["game_count_paizhao"].Value);
@@ -69,7 +69,7 @@ public class SmallGameTests
 	{
 		Game.Run(() =>
 		{
-			ActivityTests.StartPastTutorial();
+			Game.StartPastTutorial();
 			PlayPhoto();
 			Game.Type("click resultPanel OnShareButton");
 			Assert.Contains("net.zalritra.ad.PayUtils.login()", EngineHost.DeviceLog);
@@ -90,7 +90,7 @@ public class SmallGameTests
 	{
 		Game.Run(() =>
 		{
-			ActivityTests.StartPastTutorial();
+			Game.StartPastTutorial();
 			int score = PlayPhoto();
 			BackToMain();
 			UI_RankingPanel panel = UIManager.Instance.rankingPanel_;
