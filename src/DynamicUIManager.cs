@@ -37,10 +37,10 @@ public class DynamicUIManager
 			return;
 		}
 
-		// The panels, scrolls and roll tabs are saved inactive and appear through their Show (or
-		// SetActive); only the tutorial overlay is saved active, its parts being switched one by one.
-		// The plain prefab files do not carry that flag, so it is set here.
-		prefab.SetActive(prefabName == "HelpPanel");
+		// The panels, scrolls, roll tabs and the tutorial overlay are saved inactive and appear
+		// through their Show (or SetActive). The plain prefab files do not carry that flag, so it is
+		// set here.
+		prefab.SetActive(false);
 
 		GameObject obj = Object.Instantiate(prefab) as GameObject;
 		obj.name = prefabName;

@@ -65,8 +65,9 @@ public class HelpManager
 	int curEventId_;
 	List<HelpConfig> contents_;
 	int contentIndex_;
-	// The current content's marker is not registered yet (its panel opens after NextContent).
-	bool waitMarker_;
+	// The current content's marker as last shown; a marker registered anew (its panel opened after
+	// NextContent, or closed and opened again) is another object and is shown in its turn.
+	GameObject shownMarker_;
 	// Frames until the finger-up of a tap content is listened to.
 	int tapWaitFrames_;
 
@@ -169,7 +170,7 @@ public class HelpManager
 			return;
 		}
 
-		waitMarker_ = false;
+		shownMarker_ = fingerObj;
 		if (cf.click_ != string.Empty && fingerObj.GetComponent(System.Type.GetType(cf.click_)) == null)
 		{
 			fingerObj.AddComponent(System.Type.GetType(cf.click_));
@@ -191,16 +192,18 @@ public class HelpManager
 			{
 				eventId = ChainedEventId(eventId);
 			}
-			if (eventId != 0 && HelpConfig.GetByEventId(eventId).Count > 0)
+			// An event whose nextIsEvent_N_ flag is set is started by that flag's handler.
+			if (eventId != 0 && HelpConfig.GetByEventId(eventId).Count > 0 && !nextIsEvent_3_ && !nextIsEvent_4_ && !nextIsEvent_5_)
 			{
 				ShowEventById(eventId);
 			}
 			return;
 		}
 
-		if (waitMarker_)
+		GameObject marker = DynamicUIManager.Instance.GetHelpObject(contents_[contentIndex_].marker_);
+		if (marker != null && !ReferenceEquals(marker, shownMarker_))
 		{
-			ShowInfo(DynamicUIManager.Instance.GetHelpObject(contents_[contentIndex_].marker_));
+			ShowInfo(marker);
 		}
 
 		if (tapWaitFrames_ > 0)
@@ -247,11 +250,7 @@ public class HelpManager
 			UIManager.Instance.LuckyPanel.canRollLucky_ = true;
 		}
 
-		waitMarker_ = cf.marker_ != string.Empty;
-		if (waitMarker_)
-		{
-			ShowInfo(DynamicUIManager.Instance.GetHelpObject(cf.marker_));
-		}
+		ShowInfo(DynamicUIManager.Instance.GetHelpObject(cf.marker_));
 
 		// Two frames: the touch that passed the last content, and the panel's deferred unsubscribe,
 		// are over before the finger-up is listened to.
@@ -273,7 +272,7 @@ public class HelpManager
 	{
 		SetFlags(cf.flags_, false);
 		curEventStateOne_ = 0;
-		waitMarker_ = false;
+		shownMarker_ = null;
 
 		if (cf.marker_ != string.Empty)
 		{
@@ -319,7 +318,32 @@ public class HelpManager
 		}
 	}
 
-	// The event that the finish of eventId starts right away, 0 when none.
+	/// <summary>
+	/// Skips the tutorial: every event is recorded finished and saved, as a finished one is.
+	/// </summary>
+	public void Skip()
+	{
+		if (!HasFinishEvent)
+		{
+			LeaveContent(contents_[contentIndex_]);
+			curEventId_ = 0;
+			contents_ = null;
+		}
+		LConsole.Log("跳过新手引导");
+		foreach (HelpConfig cf in HelpConfig.dict_.Values)
+		{
+			eventFinishDict_[cf.eventId_] = true;
+		}
+		UIManager.Instance.HelpPanel.gameObject.SetActive(false);
+
+		if (Player.Instance.CheckCanSave())
+		{
+			SaveManager.Instance.Save();
+		}
+	}
+
+	// The event that the finish of eventId starts, right away or by the handler of its
+	// nextIsEvent_N_ flag (a flag that a restart loses), 0 when none.
 	static int ChainedEventId(int eventId)
 	{
 		List<HelpConfig> list = HelpConfig.GetByEventId(eventId);
@@ -331,7 +355,7 @@ public class HelpManager
 		string[] finish = list[list.Count - 1].finish_;
 		for (int i = 0; i < finish.Length; i++)
 		{
-			int nextId = ConfigUtil.ToInt32(finish[i]);
+			int nextId = ConfigUtil.ToInt32(finish[i].Replace("nextIsEvent_", string.Empty).TrimEnd('_'));
 			if (nextId > 0)
 			{
 				return nextId;
