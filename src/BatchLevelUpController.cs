@@ -38,6 +38,13 @@ public class BatchLevelUpController
 
 		Player.Instance.SafeBatchSave();
 
+		// The new heart level goes into the local ranking list, submitted with the ranking panel.
+		RankingRequest rr = new RankingRequest(UI_RankingPanel.Tag_HeartLevel);
+		rr.RankingInfo = new RankingInfo();
+		rr.RankingInfo.UserName = Player.Instance.rankingRoleName_;
+		rr.RankingInfo.Score = lastLevel;
+		new RankingManager().SubmitRankingInfoToLocal(rr, 2);
+
 		if (lastLevel >= Player.ActiveGameLevel)
 		{
 			CheckGameActive.Instance.ActiveGame();

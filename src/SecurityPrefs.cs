@@ -2,8 +2,8 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// PlayerPrefs with the values kept enciphered (Http.EncryptStr under the device id), so a save
-/// copied to another device or edited by hand does not read back.
+/// PlayerPrefs with the values kept enciphered (Http.EncryptStr under the device id, the id following
+/// the value), so a save copied to another device or edited by hand does not read back.
 /// </summary>
 public static class SecurityPrefs
 {
@@ -14,7 +14,7 @@ public static class SecurityPrefs
 
 	public static void SetString(string key, string value)
 	{
-		PlayerPrefs.SetString(key, Http.EncryptStr(value ?? string.Empty, Pwd));
+		PlayerPrefs.SetString(key, Http.EncryptStr((value ?? string.Empty) + Pwd, Pwd));
 	}
 
 	public static string GetString(string key)
@@ -31,13 +31,15 @@ public static class SecurityPrefs
 			return defaultValue;
 		try
 		{
-			return Http.DecryptStr(PlayerPrefs.GetString(key), Pwd);
+			string value = Http.DecryptStr(PlayerPrefs.GetString(key), Pwd);
+			if (value.EndsWith(Pwd, System.StringComparison.Ordinal))
+				return value.Substring(0, value.Length - Pwd.Length);
 		}
 		catch (System.FormatException)
 		{
-			LConsole.LogWarning("SecurityPrefs, unreadable value : " + key);
-			return defaultValue;
 		}
+		LConsole.LogWarning("SecurityPrefs, unreadable value : " + key);
+		return defaultValue;
 	}
 
 	public static void SetInt(string key, int value)

@@ -40,10 +40,11 @@ namespace UnityEngine
 		// receiver is the object holding the field.
 		internal static void SceneObject(string field, GameObject go, GameObject receiver)
 		{
-			string file = FilePath("SceneObjects/" + field) + ".prefab";
-			if (File.Exists(file))
-				Populate(go, File.ReadAllLines(file), receiver);
+			if (DescribesSceneObject(field))
+				Populate(go, File.ReadAllLines(FilePath("SceneObjects/" + field) + ".prefab"), receiver);
 		}
+
+		internal static bool DescribesSceneObject(string field) { return File.Exists(FilePath("SceneObjects/" + field) + ".prefab"); }
 
 		static string FilePath(string path) { return Path.Combine(Application.dataPath, "Resources", path); }
 

@@ -107,6 +107,22 @@ public class GalleryTests
 		});
 	}
 
+	// A new unlock reaches the lock button's flash: the photo game's first count unlocks a pose,
+	// and the button opens the pose tab.
+	[Fact]
+	public void NewUnlockOpensTheLockButtonOnItsTab()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			Game.Type("click UI_Button_Game");
+			Game.Type("click smallGame_1");
+			Game.Type("click UI_Button_Lock");
+			Game.Type("wait 0.5");
+			Assert.Equal("动作", UIManager.Instance.LockPanel.titleLabel.text);
+		});
+	}
+
 	// J39: an open video plays full screen from a temporary file that is deleted after; an open
 	// picture (bought) is shown from its bundle for 5 s.
 	[Fact]

@@ -60,6 +60,36 @@ public class PlayerTests
 		}, data);
 	}
 
+	// A save from another device is refused: the new game runs without exceptions.
+	[Fact]
+	public void SaveFromAnotherDeviceGivesANewGame()
+	{
+		string data = Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			EngineHost.ApplicationPause(true);
+		});
+		File.WriteAllText(Path.Combine(data, "device_id.txt"), "another-device");
+		Game.Run(() =>
+		{
+			TextWriter err = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try
+			{
+				Game.Start();
+				Game.ToMainScreen();
+				Game.Type("wait 4");
+			}
+			finally
+			{
+				Console.SetError(err);
+			}
+			Assert.DoesNotContain("Exception: ", log.ToString());
+			Assert.Equal(1, HelpManager.Instance.CurrentEventId);
+		}, data);
+	}
+
 	// J19: the music slider sets the music volume, the toggle mutes; the volume is kept.
 	[Fact]
 	public void VolumeIsSetAndKept()

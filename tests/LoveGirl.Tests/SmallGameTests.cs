@@ -83,14 +83,25 @@ public class SmallGameTests
 		});
 	}
 
-	// J23: the first time, the ranking asks for a name; then the photo tab lists the photo score
-	// just made under that name, in my own row's colour with my rank. Opened again, it asks no more.
+	// J23: the first time, the ranking asks for a name; then the heart tab lists the level just
+	// reached and the photo tab the photo score just made under that name, in my own row's colour
+	// with my rank. Opened again, it asks no more.
 	[Fact]
 	public void RankingShowsThePhotoScoreJustMade()
 	{
 		Game.Run(() =>
 		{
+			// The server's lists of earlier runs are gone: this one alone submits.
+			string lists = Path.Combine(Application.streamingAssetsPath, "gameserver", "ranking");
+			if (Directory.Exists(lists))
+				Directory.Delete(lists, true);
 			Game.StartPastTutorial();
+			Game.Type("click UI_Button_Interactive");
+			Game.Type("click giftButton");
+			Game.Type("click tabGrid/4/grid/0");
+			Game.Type("click tabGrid/4/grid/0");
+			Game.Type("wait 3");
+			Game.Type("click UI_AwardPanel Hide");
 			int score = PlayPhoto();
 			BackToMain();
 			UI_RankingPanel panel = UIManager.Instance.rankingPanel_;
@@ -101,6 +112,7 @@ public class SmallGameTests
 			Game.Type("click okButton");
 			Game.Type("wait 1");
 			Assert.False(panel.inputRankingNameDialog_.gameObject.activeSelf);
+			Assert.Contains(panel.grid_.GetComponentsInChildren<RankingUIItem>(), item => item.nameLabel_.text == "Xiaoming" && item.descLabel_.text == "2");
 			Game.Type("click toggleBtn_Photo_");
 			Game.Type("wait 1");
 			Assert.Equal("拍照排行", panel.panelTitleLabel_.text);
