@@ -41,10 +41,12 @@ namespace UnityEngine
 		internal static void SceneObject(string field, GameObject go, GameObject receiver)
 		{
 			if (DescribesSceneObject(field))
-				Populate(go, File.ReadAllLines(FilePath("SceneObjects/" + field) + ".prefab"), receiver);
+				Populate(go, File.ReadAllLines(SceneObjectFile(field)), receiver);
 		}
 
-		internal static bool DescribesSceneObject(string field) { return File.Exists(FilePath("SceneObjects/" + field) + ".prefab"); }
+		internal static bool DescribesSceneObject(string field) { return File.Exists(SceneObjectFile(field)); }
+
+		static string SceneObjectFile(string field) { return FilePath("SceneObjects/" + field) + ".prefab"; }
 
 		static string FilePath(string path) { return Path.Combine(Application.dataPath, "Resources", path); }
 

@@ -257,12 +257,13 @@ namespace UnityEngine
 			// A game script is the one on the child named after the field (where the data made one), else on
 			// the owner's own object, else shared within the scope (that ends reference cycles, and a panel
 			// is one panel wherever it is named) but for another field of the owner where the data describes
-			// this field's object (two objects, as the scene gives them); a stand-in's own component (a label, a sprite, a sound
-			// source) fills no fields of its own, so each field gets its own, as a scene would give it.
+			// this field's object (two objects, as the scene gives them); a stand-in's own component (a
+			// label, a sprite, a sound source) fills no fields of its own, so each field gets its own, as a
+			// scene would give it.
 			if (typeof(Component).IsAssignableFrom(type) && !IsEngineType(type) && !owner.transform.children_.Exists(t => t.go_.name == field))
 			{
 				Component shared = owner.go_.GetComponent(type) ?? owner.go_.scope_.Find(type) ?? (IsSingleton(type) ? FindLive(type) : null);
-				if (shared != null && !(Resources.DescribesSceneObject(field) && shared.transform.parent == owner.transform))
+				if (shared != null && !(shared.transform.parent == owner.transform && Resources.DescribesSceneObject(field)))
 					return shared;
 			}
 			return NewPlaceholder(owner, type, field, field);
