@@ -27,9 +27,11 @@ public static class Scenes
 
 	public static void Register()
 	{
-		Scene(SceneConfigTag.StartGame, "StartGame");
+		Scene(SceneConfigTag.StartGame, "StartGame", "UI_StartGameDownLoadButton");
 		// UI_AccessorStore: a scene object that nothing points at (MainGame.Awake finds it by type).
-		Scene(SceneConfigTag.MainScene, "UIManager", "UI_AccessorStore", "MainGame");
+		// The buttons drive their badges and sprites from Update, so the scene holds them.
+		Scene(SceneConfigTag.MainScene, "UIManager", "UI_AccessorStore", "MainGame",
+			"UI_Button_Lock", "UI_Button_Achievement", "UI_Button_AddDiamond");
 
 		// The small games' scene names are data: the sceneName column of SmallGameConfig.
 		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Config", "SmallGameConfig.txt");

@@ -108,7 +108,7 @@ public class GalleryTests
 	}
 
 	// A new unlock reaches the lock button's flash: the photo game's first count unlocks a pose,
-	// and the button opens the pose tab.
+	// the main screen's badge counts it, and the button opens the pose tab.
 	[Fact]
 	public void NewUnlockOpensTheLockButtonOnItsTab()
 	{
@@ -117,6 +117,7 @@ public class GalleryTests
 			Game.StartPastTutorial();
 			Game.Type("click UI_Button_Game");
 			Game.Type("click smallGame_1");
+			Assert.Equal("2", UIManager.Instance.newLockNumberLabel.text);
 			Game.Type("click UI_Button_Lock");
 			Game.Type("wait 0.5");
 			Assert.Equal("动作", UIManager.Instance.LockPanel.titleLabel.text);
