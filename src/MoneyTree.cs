@@ -64,6 +64,8 @@ public class MoneyTree
 		}
 		else if( currentTime > resultStartTime_ )
 		{//成熟勿进，快快来采摘
+			// The steal countdown is what is left of the window at the supplied time.
+			leftTimeToStole_ = (float)(resultEndTime_ - currentTime).TotalSeconds;
 			SwitchToState( 3 );
 		}
 		else

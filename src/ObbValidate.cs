@@ -16,7 +16,7 @@ public class ObbValidate : MonoBehaviour
         {
             string mainPath = GooglePlayDownloader.GetMainOBBPath(obbPath);
             string patchPath = GooglePlayDownloader.GetPatchOBBPath(obbPath);
-            if (mainPath == null || patchPath == null)
+            if (mainPath == null)
             {
                 ADUtils.AlertDialogOKCancel("Confirm", "游\u620F\u9700\u8981\u989D\u5916\u6570\u636E\uFF0C\u60A8\u786E\u5B9A\u8981\u4E0B\u8F7D\u5417\uFF1F", this.gameObject, "ToFetchObb");
             }

@@ -276,6 +276,10 @@ public class PayIn91
 	/// </summary>
     public static void enter91()
     {
+        if (Application.platform == RuntimePlatform.WindowsEditor
+             || Application.platform == RuntimePlatform.OSXEditor
+             || Application.platform == RuntimePlatform.Android)
+            return;
         U3dNdEnterPlatform(0);
     }
 	

@@ -51,9 +51,8 @@ public class PeachTreeConfig
 	}
 	public static int GetMinLevel()
 	{
-		// Starts at 0, so if every level is positive the result stays 0 rather than the smallest
-		// level; only levels at or below 0 replace it.
-		int minLv = 0;
+		// Starts above every level, so the smallest level in the table replaces it.
+		int minLv = int.MaxValue;
 		foreach(KeyValuePair<int, PeachTreeConfig> kvp in dict_)
 		{
 			if( kvp.Value.level_ <= minLv )

@@ -120,7 +120,7 @@ public class RelationConfig
                 int preId = orderdIdList[id_i - 1];
                 RelationConfig preRelationConfig = dict_[preId];
 
-                relationConfig.stackingHeartValueToNextLevel_.Value = relationConfig.relationTotalHeartValue_.Value + preRelationConfig.stackingHeartValueToNextLevel_.Value;
+                relationConfig.stackingHeartValueToNextLevel_.Value = relationConfig.heartValueToNextLevel_.Value + preRelationConfig.stackingHeartValueToNextLevel_.Value;
             }
         }
 

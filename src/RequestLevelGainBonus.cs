@@ -56,7 +56,8 @@ public class RequestLevelGainBonus
 	
 	private void OnGainBonus(byte[] r, string www)
 	{
-		// The busy flag is cleared first, so a callback can start a new request.
+		// The busy flag is cleared first, so a callback can start a new request, whose level list
+		// is then kept.
 		isResquesting_ = false;
 		
 		string jsonStr = System.Text.Encoding.UTF8.GetString(r);
@@ -80,7 +81,7 @@ public class RequestLevelGainBonus
 				onError_(0, 0, targetLevelList_);
 		}
 		
-		targetLevelList_ = null;
+		if(!isResquesting_) targetLevelList_ = null;
 	}
 	
 	private void OnGainBonusError(string error, string www)
@@ -91,7 +92,7 @@ public class RequestLevelGainBonus
 		if(onError_ != null)
 			onError_(0, 0, targetLevelList_);
 		
-		targetLevelList_ = null;
+		if(!isResquesting_) targetLevelList_ = null;
 	}
 	
 	private void OnGainBonusTimeOut()
@@ -102,6 +103,6 @@ public class RequestLevelGainBonus
 		if(onError_ != null)
 			onError_(0, 0, targetLevelList_);
 		
-		targetLevelList_ = null;
+		if(!isResquesting_) targetLevelList_ = null;
 	}
 }

@@ -978,7 +978,7 @@ public class SaveManager
     public const int ZipState_UnZiping = 4;
     public const int ZipState_WaitingInQueueForDownLoad = 5;
 
-    public const int ZipState_Failed = 5;
+    public const int ZipState_Failed = 7;
 
     public const int ZipState_Paused = 6;
 

@@ -82,7 +82,7 @@ public class StatisticalUtils
             string objstr = "";
             foreach (string key in labels.Keys)
             {
-                objstr += key + ";" + labels[key];
+                objstr += (objstr == "" ? "" : ";") + key + ";" + labels[key];
             }
             statis.CallStatic("onEventHashMap", eventId, objstr);
         }
@@ -186,7 +186,7 @@ public class StatisticalUtils
             string objstr = "";
             foreach (string key in labels.Keys)
             {
-                objstr += key + ";" + labels[key];
+                objstr += (objstr == "" ? "" : ";") + key + ";" + labels[key];
             }
             statis.CallStatic("onEventDurationHashMap", eventId, objstr, time);
         }

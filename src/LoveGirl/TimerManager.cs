@@ -22,8 +22,8 @@ namespace LoveGirl
 
         /// <summary>
         /// Deletions queued in the previous frame are applied before ticking, so a timer deleted
-        /// during its own callback gets no further updates. Timers created inside a callback would
-        /// change timerList_ during the foreach and throw.
+        /// during its own callback gets no further updates. Timers created inside a callback are
+        /// ticked from the next frame on.
         /// </summary>
         public void Update()
         {
@@ -32,7 +32,7 @@ namespace LoveGirl
                 timerList_.Remove( timer );
             }
             toDeleteList_.Clear();
-            foreach ( Timer timer in timerList_ )
+            foreach ( Timer timer in timerList_.ToArray() )
             {
                 timer.Update();
             }

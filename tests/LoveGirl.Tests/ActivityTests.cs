@@ -36,7 +36,11 @@ public class ActivityTests
 	{
 		Pass(hours);
 		Game.StartPastTutorial();
-		Assert.Equal(state, Player.Instance.moneyTree_.fruitState_.Value);
+		MoneyTree tree = Player.Instance.moneyTree_;
+		Assert.Equal(state, tree.fruitState_.Value);
+		// A ripe fruit is kept only until its end time.
+		if (state == MoneyTree.State_GrownUp)
+			Assert.InRange(tree.leftTimeToStole_, 1, (tree.resultEndTime_ - DateTime.Now).TotalSeconds);
 		UIManager.Instance.MoneyTreePanel.Show();
 		Game.Type("click gatherButton_");
 		Game.Type("wait 1");

@@ -32,6 +32,8 @@ public class ConfigTablesTests
 		Assert.Equal(RelationConfig.relationValueToTagDescDict_.Count, DateConfig.dict_.Count);
 		foreach (DateConfig d in DateConfig.dict_.Values)
 			Assert.True(GoodConfig.dateItemDict_.ContainsKey(d.id_));
+		// the points to each next level add up: 20, 20 + 30, 20 + 30 + 40
+		Assert.Equal(90, RelationConfig.dict_[3].stackingHeartValueToNextLevel_.Value);
 
 		// J14: the girl's outfits, one sold as a discounted good
 		Assert.Equal(3, ClothingChangeConfig.girlClothingDict_[1].Count);

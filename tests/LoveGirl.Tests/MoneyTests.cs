@@ -84,6 +84,24 @@ public class MoneyTests
 		}, data);
 	}
 
+	// J25's order poll waits on timers: a timer's callback that starts the next one (a re-poll)
+	// stops no timer.
+	[Fact]
+	public void TimerStartedFromATimerCallback()
+	{
+		Game.Run(() =>
+		{
+			LoveGirl.TimerManager timers = LoveGirl.TimerManager.Instance;
+			int fired = 0;
+			timers.Create(0.01f, true, 1, true, t => timers.Create(0.01f, true, 1, true, u => fired++));
+			timers.Create(0.01f, true, 1, true, t => fired++);
+			timers.Update();
+			Assert.Equal(1, fired);
+			timers.Update();
+			Assert.Equal(2, fired);
+		});
+	}
+
 	// J24: a bought good is listed from the local records; the server sync finds it there too and
 	// adds no second row.
 	[Fact]

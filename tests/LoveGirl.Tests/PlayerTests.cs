@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -132,6 +133,21 @@ public class PlayerTests
 		});
 	}
 
+	// J22: a bonus request started from the last one's answer reports its own levels.
+	[Fact]
+	public void LevelBonusRequestedFromTheLastAnswer()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			List<int> levels = null;
+			RequestLevelGainBonus.RequestResultDelegate second = (d, e, l) => levels = l;
+			RequestLevelGainBonus.Instance.Request((d, e, l) => RequestLevelGainBonus.Instance.Request(second, second, new List<int> { 3 }), null, new List<int> { 2 });
+			Game.Type("wait 1");
+			Assert.Equal(new[] { 3 }, levels);
+		});
+	}
+
 	// J35 offline: no activation; "No" keeps playing with the heart points frozen.
 	[Fact]
 	public void OfflineActivationFreezesHeart()
@@ -192,7 +208,8 @@ public class PlayerTests
 		Game.Type("click ObbValidate");
 	}
 
-	// J37: no expansion folder: alert then quit; main OBB only: asked, OK fetches; both: nothing asked.
+	// J37: no expansion folder: alert then quit; no main OBB: asked, OK fetches; main OBB (the patch
+	// is optional): nothing asked.
 	[Fact]
 	public void ObbCheck()
 	{
@@ -206,13 +223,12 @@ public class PlayerTests
 
 			string obb = Path.Combine(Application.persistentDataPath, "obb");
 			Directory.CreateDirectory(obb);
-			File.WriteAllText(Path.Combine(obb, "main.1.perfectgirlfriend.obb"), "");
 			Next();
 			Assert.EndsWith("ObbValidate, ToFetchObb)", EngineHost.DeviceLog[0]);
 			Game.Type("answer OK");
 			Assert.Contains("GooglePlayDownloader.FetchOBB()", EngineHost.DeviceLog);
 
-			File.WriteAllText(Path.Combine(obb, "patch.1.perfectgirlfriend.obb"), "");
+			File.WriteAllText(Path.Combine(obb, "main.1.perfectgirlfriend.obb"), "");
 			Next();
 			Assert.Empty(EngineHost.DeviceLog);
 		});
@@ -228,6 +244,12 @@ public class PlayerTests
 			Game.ToMainScreen();
 			Game.Type("click UI_AudioVolume_Button");
 			Assert.Contains("net.zalritra.statis.StatisticalUtils.onEvent(function, function_settings)", EngineHost.DeviceLog);
+			// labels with their values go as one list: label;value;label;value
+			Dictionary<string, string> labels = new Dictionary<string, string> { { "a", "1" }, { "b", "2" } };
+			StatisticalUtils.OnEvent("e", labels);
+			StatisticalUtils.OnEventDuration("e", labels, 5);
+			Assert.Contains("net.zalritra.statis.StatisticalUtils.onEventHashMap(e, a;1;b;2)", EngineHost.DeviceLog);
+			Assert.Contains("net.zalritra.statis.StatisticalUtils.onEventDurationHashMap(e, a;1;b;2, 5)", EngineHost.DeviceLog);
 		});
 	}
 }
