@@ -54,8 +54,8 @@ public class CheckGameApkUpdate
 
         if (Application.internetReachability == NetworkReachability.NotReachable)      //没有网络连接
         {
-            // The offline decision reuses the last online answer. Once 1 is stored, it stays
-            // forced while offline, because only this code writes the flag.
+            // The offline decision reuses the last online answer: 1 stays stored, and forced while
+            // offline, until an online check says no update is needed.
             if (SecurityPrefs.GetInt("LoveGirlShouldUpdateApk", 0) == 1)                //检查 - 上次是否需要更新
             {
                 LConsole.Log("断网状态下-上次需要强制升级-这次也需要");
@@ -154,6 +154,8 @@ public class CheckGameApkUpdate
         else
         {
             LConsole.Log("当前apk不需要升级");
+            SecurityPrefs.SetInt("LoveGirlShouldUpdateApk", 0);                         //记录 - 这次不需要更新
+            SecurityPrefs.Save();
             OnDoNotNeedToUpdate();
         }
 
