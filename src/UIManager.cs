@@ -697,8 +697,8 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// Checks the first package, then the second, for the video. If one is accessible, a loading
     /// screen is shown and playback starts when it hides; otherwise the second package's download
-    /// dialog is shown and playback starts after it completes. No package at all means the download
-    /// prompt.
+    /// dialog is shown and playback starts after it completes. No package at all, or no second one
+    /// when the first is not accessible, means the download prompt.
     /// </summary>
     public void PlayMP4(string path, Mp4FinishDelegate func) {
         string tmp_path = GetMp4ResPath (path);
@@ -729,6 +729,8 @@ public class UIManager : MonoBehaviour
                             this.show_loading_panel_and_load_mp4 (sliceCf, path, func);
                         });
                     }
+                } else {
+                    UIManager.Instance.DoYouWantToDownloadFullVersion ();
                 }
             }
         } else {
@@ -766,15 +768,17 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The callback is cleared after it runs so the next video starts with an empty list.
+    /// The callback is cleared before it runs, so the next video starts with an empty list and a
+    /// callback that plays another video keeps that video's own callback.
     /// </summary>
     private void LoadingAfterMp4()
     {
-        if (onMp4Finish != null)
-        {
-            onMp4Finish();
-        }
+        Mp4FinishDelegate finish = onMp4Finish;
         onMp4Finish = null;
+        if (finish != null)
+        {
+            finish();
+        }
         MWWW.DeleteRandomTmpFile(__mp4_path__);
         __mp4_path__ = string.Empty;
     }

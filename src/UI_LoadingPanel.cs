@@ -83,14 +83,15 @@ public class UI_LoadingPanel : UI_PanelBase
     {
         yield return new WaitForSeconds(loadingTime);
 
-        if (onDelayHide_ != null)
-        {
-            onDelayHide_();
-        }
-        // The callback runs once and is cleared; set it again with SetOnDelayHide before each
-        // Show.
+        DelayHideDelegate onDelayHide = onDelayHide_;
+        // The callback runs once and is cleared, and the panel hidden, before it runs, so a Show
+        // it makes stays; set it again with SetOnDelayHide before each Show.
         onDelayHide_ = null;
         Hide();
+        if (onDelayHide != null)
+        {
+            onDelayHide();
+        }
     }
 
     public void SetOnDelayHide(DelayHideDelegate func)

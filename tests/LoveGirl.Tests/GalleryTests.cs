@@ -163,6 +163,21 @@ public class GalleryTests
 		});
 	}
 
+	// J39: a video played from another's finish callback runs its own finish callback too.
+	[Fact]
+	public void VideoPlayedOnFinishFinishesToo()
+	{
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.ToMainScreen();
+			bool second = false;
+			UIManager.Instance.PlayMP4("video_01", () => UIManager.Instance.PlayMP4("video_01", () => second = true));
+			Game.Type("wait 15");
+			Assert.True(second);
+		});
+	}
+
 	// J16: the daily-login achievement is complete on a new game; claiming it pays once.
 	[Fact]
 	public void ClaimAchievementOnce()
