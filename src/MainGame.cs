@@ -411,9 +411,8 @@ public class MainGame : MonoBehaviour
 			DateTime lastGivenTime = SaveManager.ConvertStringToDateTime(lastGivenTimeStr);
 
 			DateTime currentTime = System.DateTime.Now;
-			// Compares DayOfYear only, using local device time. The same day-of-year in a
-			// different year counts as the same day, so no watering is granted.
-			if (currentTime.DayOfYear != lastGivenTime.DayOfYear)
+			// Compares the calendar date, using local device time.
+			if (currentTime.Date != lastGivenTime.Date)
 			{
 				b = true;
 				this.SavePeachTreeGiveWateringLastTime();
@@ -485,7 +484,7 @@ public class MainGame : MonoBehaviour
 				DateTime currentTime = System.DateTime.Now;
 				// Any entry that reaches this point stores the current time, even when the panel
 				// is not shown.
-				if (currentTime.DayOfYear != lastTime.DayOfYear)
+				if (currentTime.Date != lastTime.Date)
 				{
 					this.ShowWishPanel();
 				}

@@ -45,6 +45,13 @@ public class StateMachine
     //重新开始，从初始状态开始
     public void Start(State initialState)
     {
+        // Refused while running, so the running state's data is not cleared under it.
+        if (status_ == Status.RUNNING)
+        {
+            LConsole.LogError("状态机正在运行，不能重启，请先调用Finish");
+            return;
+        }
+
         // Clears states before the new initial state is entered, so OnEnter sees cleared data.
         ForceClear();
 

@@ -80,9 +80,9 @@ public class UIUtil
         System.DateTime firstDate = new DateTime(2013, 7, 8);
         if (currYear == 2013)
         {
-            // Within 2013 the check is strictly greater; in 2014 it is greater or equal.
+            // Greater or equal, as in 2014.
             int currDate = System.DateTime.Now.DayOfYear - firstDate.DayOfYear;
-            if (currDate > dayNum)
+            if (currDate >= dayNum)
             {
                 ret = true;
             }

@@ -325,7 +325,7 @@ public class UI_PeachTreePanel : UI_PanelBase {
 		if(rollResult == OperateResult_LevelUp)
 		{
 			LConsole.Log("桃花树升级！");
-			// At the max level an up roll plays the stay animation, but curResult_ stays LevelUp.
+			// At the max level an up roll plays the stay animation, and curResult_ becomes LevelStay.
 			if(Player.Instance.currentPeachTreeLevel_.Value < PeachTreeConfig.GetMaxLevel())
 			{
 				Player.Instance.currentPeachTreeLevel_.Value++;
@@ -379,6 +379,7 @@ public class UI_PeachTreePanel : UI_PanelBase {
 	
 	private void OnLevelStay()
 	{
+		curResult_ = OperateResult_LevelStay;
 		PlayLevelUpAnimFromLevel(Player.Instance.currentPeachTreeLevel_.Value);
 	}
 	

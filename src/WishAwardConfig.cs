@@ -95,8 +95,7 @@ public class WishAwardConfig
     }
 
     /// <summary>
-    /// True only when every award amount is 0 and awardAllVideo_ is not 1. Any awardAllVideo_ value
-    /// other than 1, such as 2, still counts as nothing here.
+    /// True only when every award amount is 0 and awardAllVideo_ is 0.
     /// </summary>
     private static bool CheckIsNothing( WishAwardConfig awardConfig )
     {
@@ -118,7 +117,7 @@ public class WishAwardConfig
         if (awardConfig.awardVideoViewIndex_.Value != 0)
             return false;
 
-        if (awardConfig.awardAllVideo_.Value == 1)
+        if (awardConfig.awardAllVideo_.Value != 0)
             return false;
 
         return true;

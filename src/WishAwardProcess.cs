@@ -73,8 +73,8 @@ public class WishAwardProcess
                 cf.QuickComplete();
             }
 
-            // Only the exact value 1 unlocks every type-1 lock config.
-            if ( awardCf.awardAllVideo_.Value == 1 )
+            // Any non-zero value unlocks every type-1 lock config.
+            if ( awardCf.awardAllVideo_.Value != 0 )
             {
                 List<LockConfig> cfList = LockConfig.GetByType( 1 );
                 for ( int i = 0; i < cfList.Count; i++ )
