@@ -18,11 +18,6 @@ public class RankingManager {
 	{
 	}
 	
-	private event OnRankingList onRankinglist; 
-	
-	private event OnSubmitRanking onSubmit; 
-	
-	
 	public RankingResponse GetLocalRankingList(RankingRequest request)
 	{
 		RankingResponse response = new RankingResponse(); 
@@ -37,11 +32,10 @@ public class RankingManager {
 	public void GetServerRankingList(RankingRequest request, OnRankingList onRankingList)
 	{
 		this.request = request; 
-		this.onRankinglist += onRankingList; 
 		string urlquery = "ranking/" + MWWW.APPPACKAGE + "_" + request.RankingListName + "_top.json";
 		MWWW.Request(MWWW.SERVERADDR + urlquery, null)
-		.RegisterOnResultByte(OnResultByte)
-		.RegisterOnError(OnError)
+		.RegisterOnResultByte(delegate(byte[] result, string www) { RaiseResponse(1, result, request, onRankingList, null); })
+		.RegisterOnError(delegate(string error, string www) { RaiseResponse(-1, null, request, onRankingList, null); })
 		.Begin(); 
 	}
 	
@@ -49,11 +43,10 @@ public class RankingManager {
 	public void GetServerMyRanking(RankingRequest request, OnRankingList onRankingList)
 	{
 		this.request = request; 
-		this.onRankinglist += onRankingList; 
 		string urlquery = "ranking/" + MWWW.APPPACKAGE + "_" + request.RankingListName + "_ranking.txt"; 
 		MWWW.Request(MWWW.SERVERADDR + urlquery, null)
-		.RegisterOnResultByte(OnResultByte)
-		.RegisterOnError(OnError)
+		.RegisterOnResultByte(delegate(byte[] result, string www) { RaiseResponse(1, result, request, onRankingList, null); })
+		.RegisterOnError(delegate(string error, string www) { RaiseResponse(-1, null, request, onRankingList, null); })
 		.Begin(); 
 	}
 	
@@ -73,7 +66,10 @@ public class RankingManager {
 			RankingResponse res = new RankingResponse(); 
 			res.Success = false; 
 			res.RankingListName = request.RankingListName; 
-			onSubmit(res); 
+			if(onSubmit != null)
+			{
+				onSubmit(res); 
+			}
 		}
 	}
 	
@@ -94,9 +90,7 @@ public class RankingManager {
 			return;
 		}
 		
-		SecurityPrefs.SetInt(key, request.RankingInfo.Score);
 		this.request = request; 
-		this.onSubmit += onSubmit;  
 		
 		StringBuilder sBuilder = new StringBuilder(); 
 		sBuilder.Append("rankingListName=" + request.RankingListName); 
@@ -106,18 +100,18 @@ public class RankingManager {
 		}else
 		{
 			
-			sBuilder.Append("&userName=" + Player.Instance.rankingRoleName_); 
+			sBuilder.Append("&userName=" + Uri.EscapeDataString(Player.Instance.rankingRoleName_)); 
 		}
 		sBuilder.Append("&score=" + request.RankingInfo.Score); 
 		sBuilder.Append("&recordtime=" + request.RankingInfo.Recordtime); 
-		sBuilder.Append("&uid=" + request.RankingInfo.Uid); 
-		sBuilder.Append("&desc=" + request.RankingInfo.Desc); 
+		sBuilder.Append("&uid=" + Uri.EscapeDataString(request.RankingInfo.Uid)); 
+		sBuilder.Append("&desc=" + Uri.EscapeDataString(request.RankingInfo.Desc + string.Empty)); 
 		
 		Logger.D(this,sBuilder.ToString()); 
 		byte[] post = Encoding.UTF8.GetBytes(sBuilder.ToString()); 
 		MWWW.Request(MWWW.SERVERADDR + "u3d/rankinglist!add.jsp?r=" + DateTime.Now.Ticks, post)
-		.RegisterOnResultByte(OnResultByte)
-		.RegisterOnError(OnError)
+		.RegisterOnResultByte(delegate(byte[] result, string www) { RaiseResponse(1, result, request, null, onSubmit); })
+		.RegisterOnError(delegate(string error, string www) { RaiseResponse(-1, null, request, null, onSubmit); })
 		.Begin(); 
 	}
 	
@@ -183,7 +177,7 @@ public class RankingManager {
 	}
 	
 	
-	private void RaiseResponse(int r, byte[] result)
+	private void RaiseResponse(int r, byte[] result, RankingRequest request, OnRankingList onRankinglist, OnSubmitRanking onSubmit)
 	{
 		RankingResponse response = new RankingResponse(); 
 		if(request != null)
@@ -222,6 +216,7 @@ public class RankingManager {
 			}catch(Exception e)
 			{
 				Logger.E(this,e); 
+				response.Success = false; 
 			}
 			}
 		}else{
@@ -237,16 +232,6 @@ public class RankingManager {
 			onSubmit(response); 
 		}
 		
-	}
-	
-	private void OnError(string error,string www)
-	{	
-		RaiseResponse(-1, null);
-	}
-	
-	private void OnResultByte(byte[] result, string www)
-	{
-		RaiseResponse(1, result); 
 	}
 	
 	public List<RankingInfo> ParseToRankingList(JsonData jsonData)

@@ -86,8 +86,8 @@ public class UI_RankingPanel : UI_PanelBase
 	}
 	
 	/// <summary>
-	/// Each submit callback reloads its own list through UIManager's ranking panel, so that panel
-	/// must exist when the replies arrive.
+	/// Each submit callback reloads its own list through UIManager's ranking panel when that list's
+	/// tab is selected, so that panel must exist when the replies arrive.
 	/// </summary>
 	public static void SubmitData ()
 	{		
@@ -114,7 +114,8 @@ public class UI_RankingPanel : UI_PanelBase
 		LConsole.Log ("提交回调 : " + response.RankingListName + "  ;  suc : " + response.Success);
 		
 		// -- 自身排行更改，并重新加载排行
-		UIManager.Instance.rankingPanel_.GetRanking_HeartLevel();
+		if (!UIManager.Instance.rankingPanel_.toggleBtn_HeartLevel_.GetState())
+			UIManager.Instance.rankingPanel_.GetRanking_HeartLevel();
 	}
 	
 	private static void OnSubmit_Photo (RankingResponse response)
@@ -122,7 +123,8 @@ public class UI_RankingPanel : UI_PanelBase
 		LConsole.Log ("提交回调 : " + response.RankingListName + "  ;  suc : " + response.Success);
 		
 		// -- 自身排行更改，并重新加载排行
-        UIManager.Instance.rankingPanel_.GetRanking_Photo();
+		if (!UIManager.Instance.rankingPanel_.toggleBtn_Photo_.GetState())
+			UIManager.Instance.rankingPanel_.GetRanking_Photo();
 	}
 	
 	private static void OnSubmit_ZhaoCha (RankingResponse response)
@@ -130,7 +132,8 @@ public class UI_RankingPanel : UI_PanelBase
 		LConsole.Log ("提交回调 : " + response.RankingListName + "  ;  suc : " + response.Success);
 		
 		// -- 自身排行更改，并重新加载排行
-        UIManager.Instance.rankingPanel_.GetRanking_ZhaoCha();
+		if (!UIManager.Instance.rankingPanel_.toggleBtn_ZhaoCha_.GetState())
+			UIManager.Instance.rankingPanel_.GetRanking_ZhaoCha();
 	}
 	
 	private static void OnSubmit_Pintu (RankingResponse response)
@@ -138,7 +141,8 @@ public class UI_RankingPanel : UI_PanelBase
 		LConsole.Log ("提交回调 : " + response.RankingListName + "  ;  suc : " + response.Success);
 		
 		// -- 自身排行更改，并重新加载排行
-        UIManager.Instance.rankingPanel_.GetRanking_PinTu();
+		if (!UIManager.Instance.rankingPanel_.toggleBtn_PinTu_.GetState())
+			UIManager.Instance.rankingPanel_.GetRanking_PinTu();
 	}
 	#endregion 回调
 	
@@ -272,7 +276,7 @@ public class UI_RankingPanel : UI_PanelBase
 			LConsole.Log("排行信息 ： " + i + ";  " + oneInfo.UserName + "  ;  " + oneInfo.Score);
 			     
 			// limit the list length; remove the condition to show all entries.
-			if (i >= 100)
+			if (i >= 99)
 			{
 				break;
 			}
@@ -294,6 +298,15 @@ public class UI_RankingPanel : UI_PanelBase
 		}
 		
 		if (!response.Success)
+		{
+			return;
+		}
+		
+		// A reply for a list whose tab is not selected leaves the label as it is.
+		if ((response.RankingListName == Tag_HeartLevel && toggleBtn_HeartLevel_.GetState())
+			|| (response.RankingListName == Tag_Photo && toggleBtn_Photo_.GetState())
+			|| (response.RankingListName == Tag_ZhaoCha && toggleBtn_ZhaoCha_.GetState())
+			|| (response.RankingListName == Tag_PinTu && toggleBtn_PinTu_.GetState()))
 		{
 			return;
 		}

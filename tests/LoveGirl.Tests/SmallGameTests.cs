@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -126,6 +127,68 @@ public class SmallGameTests
 			Game.Type("click OnCloseButton");
 			Game.Type("click UI_Function_RankPanelButton");
 			Assert.False(panel.inputRankingNameDialog_.gameObject.activeSelf);
+		});
+	}
+
+	// The ranking: each reply reaches only the handler of its own request, once, also when one
+	// manager fetches a list, submits and fetches again.
+	[Fact]
+	public void RankingRepliesReachTheirOwnHandlerOnce()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			List<string> replies = new List<string>();
+			RankingManager m = new RankingManager();
+			m.GetServerRankingList(new RankingRequest(UI_RankingPanel.Tag_Photo), r => replies.Add("list"));
+			Game.Type("wait 1");
+			RankingRequest rr = new RankingRequest(UI_RankingPanel.Tag_Photo);
+			rr.RankingInfo = new RankingInfo { Score = 30 };
+			m.SubmitRankingInfoToServer(rr, r => replies.Add("submit " + r.Success));
+			Game.Type("wait 1");
+			m.GetServerRankingList(new RankingRequest(UI_RankingPanel.Tag_Photo), r => replies.Add("list " + r.Success));
+			Game.Type("wait 1");
+			Assert.Equal(new[] { "list", "submit True", "list True" }, replies);
+		});
+	}
+
+	// The ranking opened while the server cannot take the scores, then again once it can: the
+	// scores go in then. The heart tab lists another player ahead and shows my rank on it, not my
+	// rank on the other lists.
+	[Fact]
+	public void RankingSubmitsAgainAfterAFailureAndShowsTheSelectedTabsRank()
+	{
+		Game.Run(() =>
+		{
+			string lists = Path.Combine(Application.streamingAssetsPath, "gameserver", "ranking");
+			if (Directory.Exists(lists))
+				Directory.Delete(lists, true);
+			File.WriteAllText(lists, string.Empty);
+			Game.StartPastTutorial();
+			SecurityPrefs.SetString("perfectgirlfriend_ranking_" + UI_RankingPanel.Tag_HeartLevel, "[{\"userName\":\"Lili\",\"score\":9,\"recordtime\":1,\"uid\":\"other\",\"desc\":\"\"}]");
+			foreach (string tag in new[] { UI_RankingPanel.Tag_HeartLevel, UI_RankingPanel.Tag_Photo })
+			{
+				RankingRequest rr = new RankingRequest(tag);
+				rr.RankingInfo = new RankingInfo { Score = tag == UI_RankingPanel.Tag_Photo ? 30 : 2 };
+				new RankingManager().SubmitRankingInfoToLocal(rr, 2);
+			}
+			UI_RankingPanel panel = UIManager.Instance.rankingPanel_;
+			Game.Type("click UI_Button_Function");
+			Game.Type("click UI_Function_RankPanelButton");
+			Game.Type("type nameInput_ Xiaoming");
+			Game.Type("click okButton");
+			Game.Type("wait 1");
+			File.Delete(lists);
+			Assert.Empty(panel.grid_.GetComponentsInChildren<RankingUIItem>());
+			Game.Type("click OnCloseButton");
+			Game.Type("click UI_Function_RankPanelButton");
+			Game.Type("wait 1");
+			Assert.Equal(2, panel.grid_.GetComponentsInChildren<RankingUIItem>().Length);
+			Assert.Equal("2", panel.myDescLabel_.text);
+			Game.Type("click toggleBtn_Photo_");
+			Game.Type("wait 1");
+			Assert.Contains(panel.grid_.GetComponentsInChildren<RankingUIItem>(), item => item.nameLabel_.text == "Xiaoming" && item.descLabel_.text == "30");
+			Assert.Equal("1", panel.myDescLabel_.text);
 		});
 	}
 }

@@ -20,13 +20,13 @@ namespace gameserver.u3d
     {
         public const int TOP = 100;
 
-        //rankinglist!add.jsp (rankingListName, userName, score, recordtime, uid, desc)
+        //rankinglist!add.jsp (rankingListName, userName, score, recordtime, uid, desc; userName, uid and desc URL-encoded)
         //返回值：{"success":true,"result":<名次>}
         public static Byte[] add(Hashtable requestHeader, Dictionary<String, String> responseHeader, Byte[] postData)
         {
             String appname = VirtualServerUtils.GetAppName(requestHeader);
             String list = VirtualServerUtils.GetParamValue("rankingListName", requestHeader, postData);
-            String uid = VirtualServerUtils.GetParamValue("uid", requestHeader, postData) ?? (String)requestHeader["UID"];
+            String uid = Uri.UnescapeDataString(VirtualServerUtils.GetParamValue("uid", requestHeader, postData) ?? (String)requestHeader["UID"]);
             int score;
             long recordtime;
             JsonData rs = new JsonData();
@@ -47,11 +47,11 @@ namespace gameserver.u3d
             }
             if (mine == null || (int)mine["score"] < score) {
                 mine = new JsonData();
-                mine["userName"] = VirtualServerUtils.GetParamValue("userName", requestHeader, postData) ?? "ME";
+                mine["userName"] = Uri.UnescapeDataString(VirtualServerUtils.GetParamValue("userName", requestHeader, postData) ?? "ME");
                 mine["score"] = score;
                 mine["recordtime"] = recordtime;
                 mine["uid"] = uid;
-                mine["desc"] = VirtualServerUtils.GetParamValue("desc", requestHeader, postData) ?? String.Empty;
+                mine["desc"] = Uri.UnescapeDataString(VirtualServerUtils.GetParamValue("desc", requestHeader, postData) ?? String.Empty);
             }
             entries.Add(mine);
             entries.Sort((a, b) => ((int)b["score"]).CompareTo((int)a["score"]));
