@@ -119,7 +119,7 @@ namespace gameserver.u3d
                 Logger.E(typeof(gameserverid), "ToGetMyMoney.error:" + www.error);
             }
             Logger.D(typeof(gameserverid), "ToGetMyMoney. finish..........");
-            UnityEngine.Object.Destroy(gameserveridObj);
+            UnityEngine.Object.Destroy(gameserveridObj.gameObject);
             gameserveridObj = null;
         }
 
