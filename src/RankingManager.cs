@@ -73,7 +73,10 @@ public class RankingManager {
 			RankingResponse res = new RankingResponse(); 
 			res.Success = false; 
 			res.RankingListName = request.RankingListName; 
-			onSubmit(res); 
+			if(onSubmit != null)
+			{
+				onSubmit(res); 
+			}
 		}
 	}
 	
@@ -94,7 +97,6 @@ public class RankingManager {
 			return;
 		}
 		
-		SecurityPrefs.SetInt(key, request.RankingInfo.Score);
 		this.request = request; 
 		this.onSubmit += onSubmit;  
 		
@@ -106,12 +108,12 @@ public class RankingManager {
 		}else
 		{
 			
-			sBuilder.Append("&userName=" + Player.Instance.rankingRoleName_); 
+			sBuilder.Append("&userName=" + Uri.EscapeDataString(Player.Instance.rankingRoleName_)); 
 		}
 		sBuilder.Append("&score=" + request.RankingInfo.Score); 
 		sBuilder.Append("&recordtime=" + request.RankingInfo.Recordtime); 
-		sBuilder.Append("&uid=" + request.RankingInfo.Uid); 
-		sBuilder.Append("&desc=" + request.RankingInfo.Desc); 
+		sBuilder.Append("&uid=" + Uri.EscapeDataString(request.RankingInfo.Uid)); 
+		sBuilder.Append("&desc=" + Uri.EscapeDataString(request.RankingInfo.Desc + string.Empty)); 
 		
 		Logger.D(this,sBuilder.ToString()); 
 		byte[] post = Encoding.UTF8.GetBytes(sBuilder.ToString()); 
@@ -222,6 +224,7 @@ public class RankingManager {
 			}catch(Exception e)
 			{
 				Logger.E(this,e); 
+				response.Success = false; 
 			}
 			}
 		}else{
@@ -229,12 +232,17 @@ public class RankingManager {
 		}
 		
 		
+		// Each handler answers one request and is released before it runs.
 		if(onRankinglist != null)
 		{
-			onRankinglist(response); 
+			OnRankingList handler = onRankinglist; 
+			onRankinglist = null; 
+			handler(response); 
 		}else if(onSubmit != null)
 		{
-			onSubmit(response); 
+			OnSubmitRanking handler = onSubmit; 
+			onSubmit = null; 
+			handler(response); 
 		}
 		
 	}
