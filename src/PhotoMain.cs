@@ -304,6 +304,8 @@ public class PhotoMain : MonoBehaviour
         }
 
         PauseGame();
+        // A photo's pending resume would start the game under the dialog; "No" starts it again.
+        StopCoroutine("AutoResumeGameCoroutine");
         Photo_UI.Instance.okNoDialog.OnOkFunc = OnClose_Ok;
         Photo_UI.Instance.okNoDialog.OnNoFunc = OnClose_No;
         Photo_UI.Instance.okNoDialog.Show();
@@ -635,8 +637,12 @@ public class PhotoMain : MonoBehaviour
 
     public void OnClose_No()
     {
-        // Choosing "No" resumes after a short delay instead of at once.
-        StartCoroutine("AutoResumeGameCoroutine", 0.5f);
+        // Choosing "No" resumes after a short delay instead of at once; once the time is up there
+        // is nothing to resume.
+        if (elapsed_.Value > 0)
+        {
+            StartCoroutine("AutoResumeGameCoroutine", 0.5f);
+        }
     }
 
     /// <summary>

@@ -216,6 +216,8 @@ public class RollTab : MonoBehaviour
 	void FingerGestures_OnFingerSwipe (int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
 	{
 		if(!isEnableRoll)return;
+		// A fling mid-roll would scroll a page index that OnRollFinish has not yet wrapped.
+		if(isRolling_1 || isRolling_2)return;
 		// Only swipes of 1000 or faster fling the page. Strength is velocity / 10000, capped at 1,
 		// e.g. 5000 gives 0.5 of the screen height.
 		if (velocity < 1000) return;

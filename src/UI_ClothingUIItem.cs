@@ -54,6 +54,15 @@ public class UI_ClothingUIItem : MonoBehaviour
 	{
 	}
 
+	// The buy map outlives the panel: an item unloaded with it takes its handler off.
+	void OnDestroy()
+	{
+		if (cf_ != null)
+		{
+			Player.Instance.clothingBuyMap_[cf_.id_.Value].OnValueChange -= On_BuyValue_Change;
+		}
+	}
+
 	void Update()
 	{
 	}

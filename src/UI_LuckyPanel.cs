@@ -295,7 +295,8 @@ public class UI_LuckyPanel : UI_PanelBase {
             if (isForceIndex_) {
                 isForceIndex_ = false;
                 index_ = forceIndex_ + 10 * UnityEngine.Random.Range(1, 3);
-                tempIndex = index_;
+                // The wheel turns from the slot where the last spin stopped.
+                tempIndex = index_ - lastIndex_;
                 index_ = index_ % 10;
             } else {
                 // Each 1500 of speed moves one slot, counted from the slot where the last spin
@@ -319,7 +320,7 @@ public class UI_LuckyPanel : UI_PanelBase {
 
         Hashtable ht = new Hashtable();
         ht.Add("name", rotateAddName);
-        ht.Add("amount", new Vector3(0, 0, -tempIndex * 36 + fixedV));
+        ht.Add("amount", new Vector3(0, 0, -tempIndex * 36 - fixedV));
         ht.Add("speed", rollSpeed);
         ht.Add("looptype", iTween.LoopType.none);
         ht.Add("oncompletetarget", gameObject);

@@ -187,6 +187,8 @@ public class UI_Scroll : MonoBehaviour
     void FingerGestures_OnFingerSwipe(int fingerIndex, Vector2 startPos, FingerGestures.SwipeDirection direction, float velocity)
     {
 		velocity_ = velocity;
+		if(!this.isEnableRoll)
+			return;
 		if(velocity < 1000)
 			return;
 		

@@ -65,6 +65,7 @@ public class UI_SmallGame_StartButton : MonoBehaviour
 				{
 					showDlg = true;
 					strLowerThan = "info_small_game_not_enough_hunger";
+					UIManager.Instance.infoDialogPanel.OnOkFunc = null;
 				}
 			}
 			
@@ -74,6 +75,7 @@ public class UI_SmallGame_StartButton : MonoBehaviour
 				{
 					showDlg = true;
 					strLowerThan = "info_small_game_not_enough_mood";
+					UIManager.Instance.infoDialogPanel.OnOkFunc = null;
 				}
 			}
 			
@@ -83,6 +85,7 @@ public class UI_SmallGame_StartButton : MonoBehaviour
 				{
 					showDlg = true;
 					strLowerThan = "info_small_game_not_enough_health";
+					UIManager.Instance.infoDialogPanel.OnOkFunc = null;
 				}
 			}
 			
@@ -92,8 +95,7 @@ public class UI_SmallGame_StartButton : MonoBehaviour
 				strLowerThan = "info_small_game_not_enough_action_num";
 				
 				// The action check replaces the dialog's OK handler with the shop. The other hard
-				// checks keep the continue handler CheckLower set, or whatever handler was there
-				// before.
+				// checks clear it, so OK only closes the dialog.
 				UIManager.Instance.infoDialogPanel.OnOkFunc = OnOkToBuyAction;
 			}
 		

@@ -42,6 +42,37 @@ public class GalleryTests
 		});
 	}
 
+	// The wheel turns to the slot whose date event starts: after the first spin (slot 6) a set
+	// slot 3 is 7 slots on; a wheel left off a slot centre ends on one. A date list whose rolling
+	// is off takes no fast swipe.
+	[Fact]
+	public void LuckyWheelStopsOnItsSlotAndDisabledListHolds()
+	{
+		Game.Run(() =>
+		{
+			Game.Start();
+			Game.ToMainScreen();
+			Game.Type("click UI_Button_Level");
+			UI_Scroll list = UIManager.Instance.DatePanel.scrollPanel.GetComponent<UI_Scroll>();
+			list.EnableRoll = false;
+			Vector3 at = list.cam_1.transform.localPosition;
+			Game.Type("drag UI_Scroll_Date 0 600");
+			Game.Type("wait 0.2");
+			Assert.Equal(at, list.cam_1.transform.localPosition);
+			Game.Type("click dateItemGrid/1/button");
+			Transform wheel = Game.Find<UI_LuckyPanel>().rollSprite;
+			Spin();
+			float first = wheel.localEulerAngles.z;
+			Game.Find<UI_LuckyPanel>().SetForceIndex(3);
+			Spin();
+			Assert.Equal(7, Mathf.RoundToInt((first - wheel.localEulerAngles.z) / 36) % 10);
+			wheel.localEulerAngles += new Vector3(0, 0, 5);
+			Spin();
+			float z = wheel.localEulerAngles.z;
+			Assert.Equal(18f, z - Mathf.FloorToInt(z / 36) * 36, 2);
+		});
+	}
+
 	// J13: after the first recharge and at Lv4 the current stage (date 2) is finished for 48
 	// diamonds (60, 20% off) paid to the server, and its levels 4-6 are filled: Lv7.
 	[Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +34,34 @@ public class InteractTests
 			Game.Type("click tabGrid/5/grid/0");
 			Assert.Equal(Localization.instance.Get("info_quick_remove_lock_not_enough_diamond"), Game.Dialog);
 			Assert.Equal(8, p.diamondValue_.Value);
+		});
+	}
+
+	// With vertical drag allowed on the interactive pages, a fast vertical swipe during a roll
+	// from the first page back to the last adds no fling, which would ask for a page past the ends.
+	[Fact]
+	public void SwipeDuringPageRollIsIgnored()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			Game.Type("click UI_Button_Interactive");
+			Game.Type("click feedButton");
+			UIManager.Instance.rollTab_interactive_.allowUpAndDownDrag_ = true;
+			TextWriter err = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try
+			{
+				Game.Type("drag InteractiveRollTab 300 0");
+				Game.Type("drag InteractiveRollTab 0 -600");
+				Game.Type("wait 1");
+			}
+			finally
+			{
+				Console.SetError(err);
+			}
+			Assert.DoesNotContain("Exception: ", log.ToString());
 		});
 	}
 

@@ -62,6 +62,55 @@ public class SmallGameTests
 		});
 	}
 
+	// The close dialog holds the photo game: a photo's pending resume waits for the answer, and
+	// once the time is up "No" resumes nothing, so the round is scored once.
+	[Fact]
+	public void PhotoCloseDialogHoldsTheGame()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			Game.Type("click UI_Button_Game");
+			Game.Type("click smallGame_1");
+			Game.Type("wait 5");
+			Game.Type("tap 400 300");
+			Game.Type("click SmallGame_CloseButton");
+			Photo_UI ui = Game.Find<Photo_UI>();
+			float left = ui.topBar.timeSlider.sliderValue;
+			Game.Type("wait 2");
+			Assert.Equal(left, ui.topBar.timeSlider.sliderValue);
+			Game.Type("click SmallGame_Dialog_No_Btn");
+			Game.Type("wait 1");
+			Assert.True(ui.topBar.timeSlider.sliderValue < left);
+			Game.Type("wait 20");
+			Assert.NotEqual("0", ui.resultPanel.scoreLabel.text);
+			Assert.Equal("0", ui.resultPanel.historyScoreLabel.text);
+			Game.Type("click SmallGame_CloseButton");
+			Game.Type("click SmallGame_Dialog_No_Btn");
+			Game.Type("wait 2");
+			Assert.Equal("0", ui.resultPanel.historyScoreLabel.text);
+		});
+	}
+
+	// With too little hunger for the game after the low-stat warning, OK on the dialog only
+	// closes it: the game does not start.
+	[Fact]
+	public void NotEnoughHungerBlocksTheSmallGame()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			Player.Instance.hungeryValue_.Value = 5;
+			Game.Type("click UI_Button_Game");
+			Game.Type("click smallGame_1");
+			Assert.Equal(Localization.instance.Get("info_small_game_not_enough_hunger"), Game.Dialog);
+			Game.Type("click UI_InfoDialog_OK_Btn");
+			Game.Type("wait 3");
+			Assert.NotNull(Game.Find<MainGame>());
+			Assert.Null(Game.Find<PhotoMain>());
+		});
+	}
+
 	// J32: sharing the result signs in first; the next share (after the 4 s lock) hands the
 	// screenshot file and the text with the game's link to the phone's share.
 	[Fact]
