@@ -92,8 +92,7 @@ public class TouchScreenEventManager
             else
             {
                 // A bundle that is already loading is not requested twice. Its sound is skipped
-                // for this event, and the pending delay set above is still used when the load
-                // completes.
+                // for this event; the load plays with the delay of the event that started it.
                 if ( touchMp3AssetBundelLoadingSet_.Contains( touchMp3Path ) )
                 {
                     LConsole.Log( "触屏MP3正在加载 : " + touchMp3Path );
@@ -154,7 +153,9 @@ public class TouchScreenEventManager
         string resPath = "TouchScreenMP3/" + touchMp3Name + ".bundle";
         MWWW www = pakCf.GetMWWW( resPath );
 
-        www.RegisterOnResultAssetBundle( new MWWW.WWWResultAssetBundle( this.OnAssetBundle_mp3 ) ).Begin();
+        // The event's own delay goes with its load, so a later event can't change it meanwhile.
+        float delay = __g_mp3_delay_time__;
+        www.RegisterOnResultAssetBundle( delegate( AssetBundle assetBundle, string url ) { __g_mp3_delay_time__ = delay; this.OnAssetBundle_mp3( assetBundle, url ); } ).Begin();
     }
 
     private float __g_mp3_delay_time__;

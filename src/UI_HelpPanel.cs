@@ -150,7 +150,7 @@ public class UI_HelpPanel : MonoBehaviour {
 
 	void OnDestroy ()
 	{
-
+		FingerGestures.OnFingerUp -= FingerGestures_OnFingerUp;
 	}
 
 	/// <summary>

@@ -79,9 +79,10 @@ public class UI_TouchScreenManager : MonoBehaviour
 
     bool GetHasNGUIEvent()
     {
-        // True when NGUI holds the current touch, so the character's hit zones ignore it.
+        // True when NGUI holds the current touch (a widget under the finger or pressed), so the
+        // character's hit zones ignore it.
         return UICamera.currentTouch != null && 
-            (UICamera.currentTouch.current == null || UICamera.currentTouch.pressed == null);
+            (UICamera.currentTouch.current != null || UICamera.currentTouch.pressed != null);
     }
 
     // 得到触摸屏的类型
@@ -463,7 +464,7 @@ public class UI_TouchScreenManager : MonoBehaviour
 
     /// <summary>
     /// Shake detection: 12 per-frame acceleration deltas are averaged in a block. A block above 1g
-    /// average sets hasRoll_, and the first calm block after it sends one Roll event.
+    /// average sets hasRoll_, and the first calm block after it sends one Roll event (none while input is locked).
     /// </summary>
     void Update()
     {
@@ -483,9 +484,8 @@ public class UI_TouchScreenManager : MonoBehaviour
             else
             {
                 // 震动手机
-                if (hasRoll_)
+                if (hasRoll_ && isEnableOperate_)
                 {
-                    // Sent even while input is disabled; Update never checks isEnableOperate_.
                     TouchScreenEventManager.Instance.PushEvent_ByType((int)TouchScreenEventConfig.EventType.Event_Roll);
                 }
 
