@@ -29,6 +29,8 @@ public class UI_Interactive_StartTalkBtn : MonoBehaviour
             UI_Scroll_Talk.InitUI_TalkTab(talkRoll.talkUIItemPrefab);
         }
 
+        // canHide_ is set before Hide because Hide returns early otherwise.
+        UIManager.Instance.InteractivePanel.canHide_ = true;
         UIManager.Instance.InteractivePanel.Hide();
         UIManager.Instance.bottomBarObj.SetActive(false);
 

@@ -283,8 +283,9 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 		Player.Instance.heartValueEachLevel_.Value += heart_Integer + curHeartExtraOverflow;
 		Player.Instance.heartValueEachLevel_Extra_.Value = curHeartExtra;
 		
-		// Mood is only shown in the bubble here. It is not added to moodValue_.
+		// Mood is applied here, after the buff.
 		int moodAfterBuff1 = Player.Instance.GetValueAfterBuff(moodFromConfig);
+		Player.Instance.moodValue_.Value += moodAfterBuff1;
 		
 		PlayBubble(heart_Integer, heart_Extra, moodAfterBuff1);
 		

@@ -17,6 +17,9 @@ public class UI_TalkManActivePanel : MonoBehaviour
 	public bool hasFinish_ = true;
 	
 	public Talk_ManActive_Config cf;
+	
+	// The answer's bundle while its clip plays, unloaded by Hide if the talk closes first.
+	private AssetBundle playingBundle_;
 
 	private void SetFinger()
 	{
@@ -71,6 +74,12 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		girlBodyLabel.text = string.Empty;
 		
 		DeleteFinger();
+		
+		if(null != playingBundle_)
+		{
+			playingBundle_.Unload(true);
+			playingBundle_ = null;
+		}
 	}
 	
 	private IEnumerator AutoShowNextCoroutine(float timeValue)
@@ -83,6 +92,8 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		
 		yield return new WaitForSeconds(timeValue);
 		ShowNext();
+		
+		DeleteFinger();
 	}
 	
 	private void ShowNext()
@@ -160,6 +171,7 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		
 		UIManager.Instance.voiceAudio_SingleShot.PlayOneShot(voiceAudioTemp, Player.Instance.audioVoiceVolume_);
 		
+		playingBundle_ = assetBundle;
 		StartCoroutine("NextToStandByCoroutine", new object[]{voiceDurationTemp + 0.5f, assetBundle});
 	}
 	
@@ -169,6 +181,7 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		AssetBundle asset_bundle = objs[1] as AssetBundle;
 		
 		yield return new WaitForSeconds(timeValue);
+		playingBundle_ = null;
 		
 		// tutorial
 		TouchScreenEventManager.Instance.PushEvent_ByType(1);
@@ -184,13 +197,12 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		float heart_Extra = heartFloat - heart_Integer;
 		LConsole.Log("heart_Extra : " + heart_Extra);
 		
-		// Unlike the girl panel, the leftover fraction is not stored back, so fractions do not add
-		// up across talks here.
 		float curHeartExtra = Player.Instance.heartValueEachLevel_Extra_.Value + heart_Extra;
 		int curHeartExtraOverflow = Mathf.FloorToInt(curHeartExtra);
 		curHeartExtra -= curHeartExtraOverflow;
 		
 		Player.Instance.heartValueEachLevel_.Value += heart_Integer + curHeartExtraOverflow;
+		Player.Instance.heartValueEachLevel_Extra_.Value = curHeartExtra;
 		
 		// Mood is applied here, after the buff.
 		Player.Instance.moodValue_.Value += mood;

@@ -19,7 +19,8 @@ public class UI_Talk_CloseBtn : MonoBehaviour {
 		UIManager.Instance.talkScrollTab.gameObject.SetActive(false);
 
 		UIManager.Instance.talkGirlActivePanel.gameObject.SetActive(false);
-		UIManager.Instance.talkManActivePanel.gameObject.SetActive(false);
+		// Hide also removes the man panel's tap listener and unloads its playing answer.
+		UIManager.Instance.talkManActivePanel.Hide();
 		
 		// 关闭倚靠状态
 		UIManager.Instance.talkStandByObj.SetActive(false);

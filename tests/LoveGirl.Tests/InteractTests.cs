@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +83,68 @@ public class InteractTests
 			Assert.Equal(2, AchievementManager.Instance.conditionDict_["talk"].Value);
 			Game.Type("click UI_Talk_CloseBtn");
 			Assert.Contains("net.zalritra.statis.StatisticalUtils.onEventDuration( go_chat_time", string.Join("\n", EngineHost.DeviceLog));
+		});
+	}
+
+	// A girl topic answered yes adds its mood; a man topic under a peach tree buff keeps the heart fraction.
+	[Fact]
+	public void TalkAwardsMoodAndKeepsHeartFraction()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			Player p = Player.Instance;
+			p.currentPeachTreeLevel_.Value = 1;
+			int mood = p.moodValue_.Value;
+			Game.Type("click UI_Button_Interactive");
+			Game.Type("click talkButton");
+			Game.Type("click rootForBounds/1 OnItemClick");
+			mood += p.GetValueAfterBuff(UIManager.Instance.talkGirlActivePanel.cf.yes_mood_);
+			Game.Type("click talkGirlActivePanel OnOk");
+			Game.Type("wait 3");
+			Assert.Equal(mood, p.moodValue_.Value);
+			float extra = p.heartValueEachLevel_Extra_.Value;
+			Game.Type("click rootForBounds/2 OnItemClick");
+			float heart = p.GetValueAfterBuff(UIManager.Instance.talkManActivePanel.cf.awardHeart_) * p.GetHeartBuffFromPeachTree();
+			Game.Type("wait 8");
+			extra += heart - Mathf.FloorToInt(heart);
+			Assert.Equal(extra - Mathf.FloorToInt(extra), p.heartValueEachLevel_Extra_.Value, 3);
+		});
+	}
+
+	// A tap on the lower screen while the man topic's answer plays, or after the talk was closed, replays no
+	// answer; a shake while talking (input locked) sends no roll.
+	[Fact]
+	public void TalkTapsAndShakesOutOfTurn()
+	{
+		Game.Run(() =>
+		{
+			Game.StartPastTutorial();
+			Game.Type("click UI_Button_Interactive");
+			Game.Type("click talkButton");
+			Game.Type("shake");
+			Assert.False(TouchScreenEventManager.Instance.touchMp3AssetBundleCache_.ContainsKey("TouchScreenMP3/roll_1.bundle"));
+			StringWriter log = new StringWriter();
+			TextWriter stderr = Console.Error;
+			Console.SetError(log);
+			try
+			{
+				Game.Type("click rootForBounds/2 OnItemClick");
+				Game.Type("wait 5.3");
+				Game.Type("tap 320 100");
+				Game.Type("wait 1");
+				Assert.Single(Regex.Matches(log.ToString(), "ans : "));
+				Game.Type("click rootForBounds/2 OnItemClick");
+				Game.Type("wait 1");
+				Game.Type("click UI_Talk_CloseBtn");
+				Game.Type("tap 320 100");
+				Game.Type("wait 1");
+				Assert.Single(Regex.Matches(log.ToString(), "ans : "));
+			}
+			finally
+			{
+				Console.SetError(stderr);
+			}
 		});
 	}
 
