@@ -216,9 +216,8 @@ public class MoneyTests
 		}
 	}
 
-	// J41: on this Android build the 91 SDK calls are no-ops answering "not signed in"; enter91 has no
-	// such guard and reaches for the iOS natives, which are not here; the SDK's buy notice reaches the
-	// callback object as the pay answer.
+	// J41: on this Android build the 91 SDK calls, enter91 too, are no-ops answering "not signed in";
+	// the SDK's buy notice reaches the callback object as the pay answer.
 	[Fact]
 	public void Sdk91()
 	{
@@ -231,7 +230,7 @@ public class MoneyTests
 			Assert.False(PayIn91.isLogined());
 			Assert.True(PayIn91.checkUpdate());
 			Assert.Equal(0, PayIn91.getPlayerID());
-			Assert.Throws<DllNotFoundException>(() => PayIn91.enter91());
+			PayIn91.enter91();
 			PayIn91Msg msg = PayIn91.GetIOSCallBack().GetComponent<PayIn91Msg>();
 			msg.callBack = new GameObject("receiver");
 			PayAnswer answer = msg.callBack.AddComponent<PayAnswer>();
