@@ -66,6 +66,24 @@ public static class Game
 		return Program.Command(line);
 	}
 
+	/// <summary>Types the lines; returns the game's log (standard error) meanwhile.</summary>
+	public static string Log(params string[] lines)
+	{
+		TextWriter err = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try
+		{
+			foreach (string line in lines)
+				Type(line);
+		}
+		finally
+		{
+			Console.SetError(err);
+		}
+		return log.ToString();
+	}
+
 	/// <summary>The text of the open info dialog, or null.</summary>
 	public static string Dialog
 	{

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -49,20 +47,7 @@ public class InteractTests
 			Game.Type("click UI_Button_Interactive");
 			Game.Type("click feedButton");
 			UIManager.Instance.rollTab_interactive_.allowUpAndDownDrag_ = true;
-			TextWriter err = Console.Error;
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
-			try
-			{
-				Game.Type("drag InteractiveRollTab 300 0");
-				Game.Type("drag InteractiveRollTab 0 -600");
-				Game.Type("wait 1");
-			}
-			finally
-			{
-				Console.SetError(err);
-			}
-			Assert.DoesNotContain("Exception: ", log.ToString());
+			Assert.DoesNotContain("Exception: ", Game.Log("drag InteractiveRollTab 300 0", "drag InteractiveRollTab 0 -600", "wait 1"));
 		});
 	}
 
@@ -152,27 +137,8 @@ public class InteractTests
 			Game.Type("click talkButton");
 			Game.Type("shake");
 			Assert.False(TouchScreenEventManager.Instance.touchMp3AssetBundleCache_.ContainsKey("TouchScreenMP3/roll_1.bundle"));
-			StringWriter log = new StringWriter();
-			TextWriter stderr = Console.Error;
-			Console.SetError(log);
-			try
-			{
-				Game.Type("click rootForBounds/2 OnItemClick");
-				Game.Type("wait 5.3");
-				Game.Type("tap 320 100");
-				Game.Type("wait 1");
-				Assert.Single(Regex.Matches(log.ToString(), "ans : "));
-				Game.Type("click rootForBounds/2 OnItemClick");
-				Game.Type("wait 1");
-				Game.Type("click UI_Talk_CloseBtn");
-				Game.Type("tap 320 100");
-				Game.Type("wait 1");
-				Assert.Single(Regex.Matches(log.ToString(), "ans : "));
-			}
-			finally
-			{
-				Console.SetError(stderr);
-			}
+			Assert.Single(Regex.Matches(Game.Log("click rootForBounds/2 OnItemClick", "wait 5.3", "tap 320 100", "wait 1"), "ans : "));
+			Assert.DoesNotContain("ans : ", Game.Log("click rootForBounds/2 OnItemClick", "wait 1", "click UI_Talk_CloseBtn", "tap 320 100", "wait 1"));
 		});
 	}
 
