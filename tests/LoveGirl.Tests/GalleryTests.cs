@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -165,21 +164,10 @@ public class GalleryTests
 			Game.Start();
 			Game.ToMainScreen();
 			Game.Type("click UI_Button_Lock");
-			TextWriter err = Console.Error;
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
-			try
-			{
-				Game.Type("click tabGrid/0/grid/000 OnItemClick");
-				Game.Type("wait 6");
-			}
-			finally
-			{
-				Console.SetError(err);
-			}
-			string played = log.ToString().Split('\n').First(l => l.StartsWith("play mp4 : ")).Substring(11).Trim();
+			string log = Game.Log("click tabGrid/0/grid/000 OnItemClick", "wait 6");
+			string played = log.Split('\n').First(l => l.StartsWith("play mp4 : ")).Substring(11).Trim();
 			Assert.EndsWith(".mp4", played);
-			Assert.Contains("Handheld.PlayFullScreenMovie(" + played, log.ToString());
+			Assert.Contains("Handheld.PlayFullScreenMovie(" + played, log);
 			Assert.False(File.Exists(played));
 			Game.Type("click tabGrid/1/grid/000 OnItemClick");
 			Game.Type("click lockInfoTextItemPrefab(Clone) OnButtonClick");

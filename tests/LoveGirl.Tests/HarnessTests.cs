@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 public class HarnessTests
@@ -13,27 +11,11 @@ public class HarnessTests
 		{
 			Game.Start();
 			Game.ToMainScreen();
-			StringWriter log = new StringWriter();
-			TextWriter stderr = Console.Error;
-			Console.SetError(log);
-			try
-			{
-				Game.Type("click IpayTest");
-				Game.Type("click Pay");
-				Game.Type("wait 1");
-				Game.Type("click Syn Buy Record");
-				Game.Type("click Cost Goods");
-				Game.Type("click Add Server");
-				Game.Type("wait 1");
-			}
-			finally
-			{
-				Console.SetError(stderr);
-			}
-			Assert.Contains("支付失败", log.ToString());
-			Assert.Contains("count:0", log.ToString());
-			Assert.Contains("消费失败", log.ToString());
-			Assert.Contains("True", log.ToString());
+			string log = Game.Log("click IpayTest", "click Pay", "wait 1", "click Syn Buy Record", "click Cost Goods", "click Add Server", "wait 1");
+			Assert.Contains("支付失败", log);
+			Assert.Contains("count:0", log);
+			Assert.Contains("消费失败", log);
+			Assert.Contains("True", log);
 		});
 	}
 

@@ -133,6 +133,15 @@ public class SmallGameTests
 		});
 	}
 
+	// The server's lists of earlier runs are gone: this run alone submits. Returns their folder.
+	static string ClearServerLists()
+	{
+		string lists = Path.Combine(Application.streamingAssetsPath, "gameserver", "ranking");
+		if (Directory.Exists(lists))
+			Directory.Delete(lists, true);
+		return lists;
+	}
+
 	// J23: the first time, the ranking asks for a name; then the heart tab lists the level just
 	// reached and the photo tab the photo score just made under that name, in my own row's colour
 	// with my rank. Opened again, it asks no more.
@@ -141,10 +150,7 @@ public class SmallGameTests
 	{
 		Game.Run(() =>
 		{
-			// The server's lists of earlier runs are gone: this one alone submits.
-			string lists = Path.Combine(Application.streamingAssetsPath, "gameserver", "ranking");
-			if (Directory.Exists(lists))
-				Directory.Delete(lists, true);
+			ClearServerLists();
 			Game.StartPastTutorial();
 			Game.Type("click UI_Button_Interactive");
 			Game.Type("click giftButton");
@@ -209,9 +215,7 @@ public class SmallGameTests
 	{
 		Game.Run(() =>
 		{
-			string lists = Path.Combine(Application.streamingAssetsPath, "gameserver", "ranking");
-			if (Directory.Exists(lists))
-				Directory.Delete(lists, true);
+			string lists = ClearServerLists();
 			File.WriteAllText(lists, string.Empty);
 			Game.StartPastTutorial();
 			SecurityPrefs.SetString("perfectgirlfriend_ranking_" + UI_RankingPanel.Tag_HeartLevel, "[{\"userName\":\"Lili\",\"score\":9,\"recordtime\":1,\"uid\":\"other\",\"desc\":\"\"}]");
