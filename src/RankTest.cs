@@ -21,15 +21,15 @@ public class RankTest : MonoBehaviour {
         
         
         RankingRequest serverRankRequest = new RankingRequest(string.Empty);
-        RankingManager rankingManager2 = new RankingManager();
-        rankingManager2.GetServerRankingList(serverRankRequest, new RankingManager.OnRankingList(on_rank_call_back));
+        RankingManager serverListManager = new RankingManager();
+        serverListManager.GetServerRankingList(serverRankRequest, new RankingManager.OnRankingList(on_rank_call_back));
         
-        RankingManager rankingManager3 = new RankingManager();
-        rankingManager3.SubmitRankingInfoToLocal(localRankRequest, 2);
+        RankingManager localSubmitManager = new RankingManager();
+        localSubmitManager.SubmitRankingInfoToLocal(localRankRequest, 2);
 
-        RankingManager rankingManager4 = new RankingManager();
+        RankingManager topSubmitManager = new RankingManager();
         // A null callback is passed, so no result of this submit comes back here.
-        rankingManager4.SubmitLocalTopToServer(localRankRequest, null);
+        topSubmitManager.SubmitLocalTopToServer(localRankRequest, null);
         
         serverRankRequest.RankingInfo = new RankingInfo();
        
