@@ -266,7 +266,7 @@ public class PhotoMain : MonoBehaviour
     private void ChooseRandomTexture()
     {
         string path = "Texture_Photo/" + Player.Instance.clothingConfig_.girlPath_.Value;
-        string path2 = path + "_blur";
+        string blurPath = path + "_blur";
 
         int totalCount = 0;
         if (Player.Instance.clothingConfig_.enum_girl_index_.Value == 3)
@@ -280,10 +280,10 @@ public class PhotoMain : MonoBehaviour
 
         // The sharp and blurred textures use the same index, so the two images in the shader stay
         // paired.
-        Texture2D tex1 = Resources.Load(path + "/" + selectIndex) as Texture2D;
-        Texture2D tex2 = Resources.Load(path2 + "/" + selectIndex) as Texture2D;
-        blurMaterial.SetTexture("_MainTex", tex1);
-        blurMaterial.SetTexture("_BlurTex", tex2);
+        Texture2D mainTex = Resources.Load(path + "/" + selectIndex) as Texture2D;
+        Texture2D blurTex = Resources.Load(blurPath + "/" + selectIndex) as Texture2D;
+        blurMaterial.SetTexture("_MainTex", mainTex);
+        blurMaterial.SetTexture("_BlurTex", blurTex);
     }
 
     public void GoGame()
