@@ -400,10 +400,10 @@ public class MainGame : MonoBehaviour
 	{
 		string lastGivenTimeStr
 			= SecurityPrefs.GetString("PeachTreeCurrent_LastTimeGiveWatering", string.Empty);
-		bool b = false;
+		bool giveWatering = false;
 		if (lastGivenTimeStr == string.Empty)
 		{
-			b = true;
+			giveWatering = true;
 			this.SavePeachTreeGiveWateringLastTime();
 		}
 		else
@@ -414,12 +414,12 @@ public class MainGame : MonoBehaviour
 			// Compares the calendar date, using local device time.
 			if (currentTime.Date != lastGivenTime.Date)
 			{
-				b = true;
+				giveWatering = true;
 				this.SavePeachTreeGiveWateringLastTime();
 			}
 		}
 
-		if (b)
+		if (giveWatering)
 		{
 			// Adds to the existing count rather than overwriting it, so unused watering carries
 			// over.
