@@ -246,18 +246,18 @@ public class MoneyTree
 		}
 			
 		int result = 0;
-		List<int> empltySlotIdxList = new List<int>();
+		List<int> emptySlotIdxList = new List<int>();
 		for( int i=0; i< slotArray_.Length; ++i )
 		{
 			if( slotArray_[i] == null ||  slotArray_[i].moneyTreeId_ == 0 )
 			{
-				empltySlotIdxList.Add( i );
+				emptySlotIdxList.Add( i );
 			}
 		}
 		
-		if( empltySlotIdxList.Count == 1 )
+		if( emptySlotIdxList.Count == 1 )
 		{
-			result = empltySlotIdxList[0] ;
+			result = emptySlotIdxList[0] ;
 			
 			LConsole.Log("最后一个空位，随机 ： " + result );
 		}
@@ -265,8 +265,8 @@ public class MoneyTree
 		{
 			// The int overload of Random.Range excludes its upper bound, so every empty index can
 			// be chosen.
-			int randomIndex = UnityEngine.Random.Range( 0, empltySlotIdxList.Count  );
-			result = empltySlotIdxList[ randomIndex ];
+			int randomIndex = UnityEngine.Random.Range( 0, emptySlotIdxList.Count  );
+			result = emptySlotIdxList[ randomIndex ];
 			
 			LConsole.Log("随机位置 ： " + result );
 		}

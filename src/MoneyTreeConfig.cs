@@ -58,10 +58,10 @@ public class MoneyTreeConfig
     }
     
 	private static void GenerateGoodIdDict() {
-		foreach (System.Collections.Generic.KeyValuePair<int, MoneyTreeConfig> kv1 in dict_) {
+		foreach (System.Collections.Generic.KeyValuePair<int, MoneyTreeConfig> kv in dict_) {
 			// Rows sharing a product code overwrite each other here, so only one of them is
 			// reachable by code.
-			goodIdDict_[kv1.Value.goodId_.Value] = kv1.Value;
+			goodIdDict_[kv.Value.goodId_.Value] = kv.Value;
 		}
 	}
 }
