@@ -59,14 +59,13 @@ public class MoneyTree
 		// also past the start.
 		if( currentTime > resultEndTime_ )
 		{//被偷摘了
-			// The literals 4, 3 and 2 here match State_Stole, State_GrownUp and State_Culture.
-			SwitchToState( 4 );	
+			SwitchToState( State_Stole );	
 		}
 		else if( currentTime > resultStartTime_ )
 		{//成熟勿进，快快来采摘
 			// The steal countdown is what is left of the window at the supplied time.
 			leftTimeToStole_ = (float)(resultEndTime_ - currentTime).TotalSeconds;
-			SwitchToState( 3 );
+			SwitchToState( State_GrownUp );
 		}
 		else
 		{
@@ -75,7 +74,7 @@ public class MoneyTree
 			// The countdown is measured from the supplied time, so a start 90 seconds ahead gives
 			// 90.
 			leftTimeToGrown_ = (float)span.TotalSeconds;
-			SwitchToState( 2 );
+			SwitchToState( State_Culture );
 		}
 		
 	}
