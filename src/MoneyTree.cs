@@ -133,8 +133,7 @@ public class MoneyTree
 		// Abs is applied only to the seconds part.
 		int sec = Mathf.FloorToInt( Mathf.Abs( timeInSec )  );
 		
-		string str = hour.ToString( "D2" ) + ":" + min.ToString( "D2" ) + ":" + sec.ToString( "D2" );
-		return str;
+		return hour.ToString( "D2" ) + ":" + min.ToString( "D2" ) + ":" + sec.ToString( "D2" );
 	}
 	
 	private void On_FruitState_Change( PropertyCrypt<int> sender, int oldValue, int newValue )
