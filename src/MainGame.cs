@@ -84,7 +84,7 @@ public class MainGame : MonoBehaviour
 		// is reachable, 1 when it is not.
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			string lastSaveTime = SecurityPrefs.GetString("LastSaveTime", string.Empty);
+			string lastSaveTime = SecurityPrefs.GetString(SaveManager.Tag_LastSaveTime, string.Empty);
 
 			if (lastSaveTime == string.Empty)
 			{
@@ -102,7 +102,7 @@ public class MainGame : MonoBehaviour
 		}
 		else
 		{
-			string tmpLastSaveTime = SecurityPrefs.GetString("LastSaveTime", string.Empty);
+			string tmpLastSaveTime = SecurityPrefs.GetString(SaveManager.Tag_LastSaveTime, string.Empty);
 
 			if (tmpLastSaveTime == string.Empty)
 			{
@@ -212,7 +212,7 @@ public class MainGame : MonoBehaviour
 	{
 		// Reads and writes the key string.Empty. That is a different key from "LastSaveTime",
 		// which chooses which callback runs.
-		string lastSaveTimeDate = SecurityPrefs.GetString(string.Empty, string.Empty);
+		string lastSaveTimeDate = SecurityPrefs.GetString(SaveManager.Tag_LastLoginTime, string.Empty);
 
 		if (lastSaveTimeDate != string.Empty)
 		{
@@ -231,7 +231,7 @@ public class MainGame : MonoBehaviour
 		}
 
 		string currentTimeDate = SaveManager.ConvertDateTimeToString(currentTime);
-		SecurityPrefs.SetString(string.Empty, currentTimeDate);
+		SecurityPrefs.SetString(SaveManager.Tag_LastLoginTime, currentTimeDate);
 
 		if (Player.Instance.CheckCanSave())
 		{
