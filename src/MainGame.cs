@@ -212,14 +212,14 @@ public class MainGame : MonoBehaviour
 	{
 		// Reads and writes the key string.Empty. That is a different key from "LastSaveTime",
 		// which chooses which callback runs.
-		string lastSaveTimeDate = SecurityPrefs.GetString(SaveManager.Tag_LastLoginTime, string.Empty);
+		string lastLoginDate = SecurityPrefs.GetString(SaveManager.Tag_LastLoginTime, string.Empty);
 
-		if (lastSaveTimeDate != string.Empty)
+		if (lastLoginDate != string.Empty)
 		{
-			DateTime lastSaveTime = SaveManager.ConvertStringToDateTime(lastSaveTimeDate);
+			DateTime lastLoginTime = SaveManager.ConvertStringToDateTime(lastLoginDate);
 			// Compares calendar dates, not elapsed time, so each new server day counts one login.
 			// Two entries on the same day count once.
-			if (currentTime.Date > lastSaveTime.Date)
+			if (currentTime.Date > lastLoginTime.Date)
 			{
 				AchievementManager.Instance.conditionDict_["login_count"].Value += 1;
 			}
