@@ -84,7 +84,7 @@ public class MainGame : MonoBehaviour
 		// is reachable, 1 when it is not.
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			string lastSaveTime = SecurityPrefs.GetString("LastSaveTime", string.Empty);
+			string lastSaveTime = SecurityPrefs.GetString(SaveManager.Tag_LastSaveTime, string.Empty);
 
 			if (lastSaveTime == string.Empty)
 			{
@@ -102,7 +102,7 @@ public class MainGame : MonoBehaviour
 		}
 		else
 		{
-			string tmpLastSaveTime = SecurityPrefs.GetString("LastSaveTime", string.Empty);
+			string tmpLastSaveTime = SecurityPrefs.GetString(SaveManager.Tag_LastSaveTime, string.Empty);
 
 			if (tmpLastSaveTime == string.Empty)
 			{
@@ -212,14 +212,14 @@ public class MainGame : MonoBehaviour
 	{
 		// Reads and writes the key string.Empty. That is a different key from "LastSaveTime",
 		// which chooses which callback runs.
-		string lastSaveTimeDate = SecurityPrefs.GetString(string.Empty, string.Empty);
+		string lastLoginDate = SecurityPrefs.GetString(SaveManager.Tag_LastLoginTime, string.Empty);
 
-		if (lastSaveTimeDate != string.Empty)
+		if (lastLoginDate != string.Empty)
 		{
-			DateTime lastSaveTime = SaveManager.ConvertStringToDateTime(lastSaveTimeDate);
+			DateTime lastLoginTime = SaveManager.ConvertStringToDateTime(lastLoginDate);
 			// Compares calendar dates, not elapsed time, so each new server day counts one login.
 			// Two entries on the same day count once.
-			if (currentTime.Date > lastSaveTime.Date)
+			if (currentTime.Date > lastLoginTime.Date)
 			{
 				AchievementManager.Instance.conditionDict_["login_count"].Value += 1;
 			}
@@ -231,7 +231,7 @@ public class MainGame : MonoBehaviour
 		}
 
 		string currentTimeDate = SaveManager.ConvertDateTimeToString(currentTime);
-		SecurityPrefs.SetString(string.Empty, currentTimeDate);
+		SecurityPrefs.SetString(SaveManager.Tag_LastLoginTime, currentTimeDate);
 
 		if (Player.Instance.CheckCanSave())
 		{
@@ -400,10 +400,10 @@ public class MainGame : MonoBehaviour
 	{
 		string lastGivenTimeStr
 			= SecurityPrefs.GetString("PeachTreeCurrent_LastTimeGiveWatering", string.Empty);
-		bool b = false;
+		bool giveWatering = false;
 		if (lastGivenTimeStr == string.Empty)
 		{
-			b = true;
+			giveWatering = true;
 			this.SavePeachTreeGiveWateringLastTime();
 		}
 		else
@@ -414,12 +414,12 @@ public class MainGame : MonoBehaviour
 			// Compares the calendar date, using local device time.
 			if (currentTime.Date != lastGivenTime.Date)
 			{
-				b = true;
+				giveWatering = true;
 				this.SavePeachTreeGiveWateringLastTime();
 			}
 		}
 
-		if (b)
+		if (giveWatering)
 		{
 			// Adds to the existing count rather than overwriting it, so unused watering carries
 			// over.

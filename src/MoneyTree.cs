@@ -59,14 +59,13 @@ public class MoneyTree
 		// also past the start.
 		if( currentTime > resultEndTime_ )
 		{//被偷摘了
-			// The literals 4, 3 and 2 here match State_Stole, State_GrownUp and State_Culture.
-			SwitchToState( 4 );	
+			SwitchToState( State_Stole );	
 		}
 		else if( currentTime > resultStartTime_ )
 		{//成熟勿进，快快来采摘
 			// The steal countdown is what is left of the window at the supplied time.
 			leftTimeToStole_ = (float)(resultEndTime_ - currentTime).TotalSeconds;
-			SwitchToState( 3 );
+			SwitchToState( State_GrownUp );
 		}
 		else
 		{
@@ -75,7 +74,7 @@ public class MoneyTree
 			// The countdown is measured from the supplied time, so a start 90 seconds ahead gives
 			// 90.
 			leftTimeToGrown_ = (float)span.TotalSeconds;
-			SwitchToState( 2 );
+			SwitchToState( State_Culture );
 		}
 		
 	}
@@ -134,8 +133,7 @@ public class MoneyTree
 		// Abs is applied only to the seconds part.
 		int sec = Mathf.FloorToInt( Mathf.Abs( timeInSec )  );
 		
-		string str = hour.ToString( "D2" ) + ":" + min.ToString( "D2" ) + ":" + sec.ToString( "D2" );
-		return str;
+		return hour.ToString( "D2" ) + ":" + min.ToString( "D2" ) + ":" + sec.ToString( "D2" );
 	}
 	
 	private void On_FruitState_Change( PropertyCrypt<int> sender, int oldValue, int newValue )
@@ -246,18 +244,18 @@ public class MoneyTree
 		}
 			
 		int result = 0;
-		List<int> empltySlotIdxList = new List<int>();
+		List<int> emptySlotIdxList = new List<int>();
 		for( int i=0; i< slotArray_.Length; ++i )
 		{
 			if( slotArray_[i] == null ||  slotArray_[i].moneyTreeId_ == 0 )
 			{
-				empltySlotIdxList.Add( i );
+				emptySlotIdxList.Add( i );
 			}
 		}
 		
-		if( empltySlotIdxList.Count == 1 )
+		if( emptySlotIdxList.Count == 1 )
 		{
-			result = empltySlotIdxList[0] ;
+			result = emptySlotIdxList[0] ;
 			
 			LConsole.Log("最后一个空位，随机 ： " + result );
 		}
@@ -265,8 +263,8 @@ public class MoneyTree
 		{
 			// The int overload of Random.Range excludes its upper bound, so every empty index can
 			// be chosen.
-			int randomIndex = UnityEngine.Random.Range( 0, empltySlotIdxList.Count  );
-			result = empltySlotIdxList[ randomIndex ];
+			int randomIndex = UnityEngine.Random.Range( 0, emptySlotIdxList.Count  );
+			result = emptySlotIdxList[ randomIndex ];
 			
 			LConsole.Log("随机位置 ： " + result );
 		}
