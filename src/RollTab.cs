@@ -149,14 +149,14 @@ public class RollTab : MonoBehaviour
 			float xOffset = fingerPos.x - fingerStartPos_.x;
 			float yOffset = fingerPos.y - fingerStartPos_.y;
 
-			bool verticalRoll = false;
+			bool pageTurn = false;
 
 			// A page turn is chosen when the lift point has no vertical offset, or when |y|/|x| <
 			// 0.75, e.g. 30 px down over 100 px across gives 0.3. A lift with both offsets near
 			// zero also counts as a page turn, to the left.
 			if (Mathf.Approximately(yOffset, 0))
 			{
-				verticalRoll = true;
+				pageTurn = true;
 			}
 			else if (!Mathf.Approximately(xOffset, 0))
 			{
@@ -164,11 +164,11 @@ public class RollTab : MonoBehaviour
 				float yOffsetAbs = Mathf.Abs(yOffset);
 				if (yOffsetAbs / xOffsetAbs < 0.75f)
 				{
-					verticalRoll = true;
+					pageTurn = true;
 				}
 			}
 			
-			if (verticalRoll)
+			if (pageTurn)
 			{
 				//强制复位，与回弹脚本冲突
 				SpringPosition sp = cam_1.GetComponent<SpringPosition>();
