@@ -334,10 +334,10 @@ public class SaveManager
         string str = SecurityPrefs.GetString(Tag_LastSaveTime, string.Empty);
         if(str != string.Empty)
         {
-            DateTime lastLoginTime = ConvertStringToDateTime(str);
-            LConsole.Log("上次保存时间 ： " + lastLoginTime.ToString());
+            DateTime lastSaveTime = ConvertStringToDateTime(str);
+            LConsole.Log("上次保存时间 ： " + lastSaveTime.ToString());
 
-            return lastLoginTime;
+            return lastSaveTime;
         }
         else
         {
@@ -345,16 +345,16 @@ public class SaveManager
 
             // When no time is stored, the default DateTime (DateTime.MinValue) is returned and the
             // caller has to handle it.
-            DateTime lastLoginTime = new DateTime();
-            return lastLoginTime;
+            DateTime lastSaveTime = new DateTime();
+            return lastSaveTime;
         }
     }
 
     // 读取游戏时间。
     private void Read_GameTime()
     {
-        string game_time_stre = GetString("game_time");
-        SetGameTimeFromJson(game_time_stre);
+        string game_time_str = GetString("game_time");
+        SetGameTimeFromJson(game_time_str);
     }
 
     public static void SetGameTimeFromJson(string gameTime)
@@ -475,7 +475,7 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<int>> smallGameScore = Player.Instance.itemUseCountDict_;
+        Dictionary<int, PropertyCrypt<int>> itemUseCount = Player.Instance.itemUseCountDict_;
 
         Dictionary<string, int> dict = LitJson.JsonMapper.ToObject<Dictionary<string, int>>(json_str);
 
@@ -485,13 +485,13 @@ public class SaveManager
 
             // Unlike scores and clothing, item ids missing from the dictionary are created here,
             // so saved counts for new items are kept.
-            if(!smallGameScore.ContainsKey(id))
+            if(!itemUseCount.ContainsKey(id))
             {
                 PropertyCrypt<int> v = new PropertyCrypt<int>();
-                smallGameScore[id] = v;
+                itemUseCount[id] = v;
             }
 
-            smallGameScore[id].Value = kv.Value;
+            itemUseCount[id].Value = kv.Value;
         }
     }
 
@@ -553,7 +553,7 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.achieve_FinishDict_;
+        Dictionary<int, PropertyCrypt<bool>> finishDict = AchievementManager.Instance.achieve_FinishDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
@@ -562,7 +562,7 @@ public class SaveManager
             int id = ConfigUtil.ToInt32(kv.Key);
             // Every saved achievement id must already be a key in achieve_FinishDict_, or the
             // indexer throws.
-            conditionDict[id].Value = kv.Value;
+            finishDict[id].Value = kv.Value;
         }
     }
 
@@ -582,14 +582,14 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.achieve_ReceiveDict_;
+        Dictionary<int, PropertyCrypt<bool>> receiveDict = AchievementManager.Instance.achieve_ReceiveDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
         foreach(KeyValuePair<string, bool> kv in dict)
         {
             int id = ConfigUtil.ToInt32(kv.Key);
-            conditionDict[id].Value = kv.Value;
+            receiveDict[id].Value = kv.Value;
         }
     }
 
@@ -609,14 +609,14 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.lock_FinishDict_;
+        Dictionary<int, PropertyCrypt<bool>> finishDict = AchievementManager.Instance.lock_FinishDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
         foreach(KeyValuePair<string, bool> kv in dict)
         {
             int id = ConfigUtil.ToInt32(kv.Key);
-            conditionDict[id].Value = kv.Value;
+            finishDict[id].Value = kv.Value;
         }
     }
 
@@ -638,14 +638,14 @@ public class SaveManager
         }
         LConsole.Log("SetAchievement_LockReceiveFromJson - 2, json_str : " + json_str);
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.lock_ReceiveDict_;
+        Dictionary<int, PropertyCrypt<bool>> receiveDict = AchievementManager.Instance.lock_ReceiveDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
         foreach(KeyValuePair<string, bool> kv in dict)
         {
             int id = ConfigUtil.ToInt32(kv.Key);
-            conditionDict[id].Value = kv.Value;
+            receiveDict[id].Value = kv.Value;
         }
     }
 
