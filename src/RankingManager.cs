@@ -174,14 +174,13 @@ public class RankingManager {
 	private RankingInfo ParseToRankingInfo(JsonData jsonData)
 	{
 		Logger.D(this,jsonData.ToJson()); 
-		RankingInfo info = new RankingInfo(){
+		return new RankingInfo(){
 			UserName = jsonData["userName"] + string.Empty, 
 			Score = int.Parse(jsonData["score"].ToString()),
 			Recordtime = long.Parse(jsonData["recordtime"].ToString()), 
 			Uid = jsonData["uid"].ToString(), 
 			Desc = jsonData["desc"] + string.Empty
 		}; 
-		return info; 
 	}
 	
 	

@@ -53,9 +53,7 @@ public class RelationConfig
         string tagDesc = relationValueToTagDescDict_[relationValue];
         List<int> idList = tagDescDict_[tagDesc];
 
-        List<int> newIdList = new List<int>(idList);
-
-        return newIdList;
+        return new List<int>(idList);
     }
 
     //根据relationValue找一个relationConfig配置（主要用于取得relationConfig中的desc描述文字显示相应标签）

@@ -316,17 +316,14 @@ public class SaveManager
     public static string ConvertDateTimeToString(DateTime dateTime)
     {
         long binaryTime = dateTime.ToBinary();
-        string time_str = binaryTime.ToString();
-
-        return time_str;
+        return binaryTime.ToString();
     }
 
     public static DateTime ConvertStringToDateTime(string str)
     {
         long binaryDate = Convert.ToInt64(str);
 
-        DateTime lastLoginTime = DateTime.FromBinary(binaryDate);
-        return lastLoginTime;
+        return DateTime.FromBinary(binaryDate);
     }
 
     public static DateTime ReadDateTime()
@@ -345,8 +342,7 @@ public class SaveManager
 
             // When no time is stored, the default DateTime (DateTime.MinValue) is returned and the
             // caller has to handle it.
-            DateTime lastSaveTime = new DateTime();
-            return lastSaveTime;
+            return new DateTime();
         }
     }
 
@@ -1163,8 +1159,7 @@ public class SaveManager
             dict[kv.Key] = kv.Value.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
     private void Save_SmallGameScore()
@@ -1186,8 +1181,7 @@ public class SaveManager
             dict[kv.Key] = kv.Value.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
 
@@ -1210,8 +1204,7 @@ public class SaveManager
             json_dict[kv.Key] = kv.Value.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(json_dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(json_dict);
     }
 
     // 存储成就相关。
@@ -1345,8 +1338,7 @@ public class SaveManager
 
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(outter);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(outter);
     }
 
     private void Save_LockCondition()
@@ -1379,8 +1371,7 @@ public class SaveManager
             inner[Tag_IsCompleted] = acfg.isCompleted_.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(outter);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(outter);
     }
 
     private void Save_HeartLevelTurn()
@@ -1400,8 +1391,7 @@ public class SaveManager
             dict[kv.Key.ToString()] = kv.Value.ToString();
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
     private void Save_CurrentClothing()
@@ -1431,8 +1421,7 @@ public class SaveManager
         dict[Tag_VolumeSet_Music] = Player.Instance.audioMusicVolume_.ToString();
         dict[Tag_VolumeSet_Voice] = Player.Instance.audioVoiceVolume_.ToString();
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
 
@@ -1445,8 +1434,7 @@ public class SaveManager
 
     public static string GetCurrentPeachTreeLevelStr()
     {
-        string str = Player.Instance.currentPeachTreeLevel_.Value.ToString();
-        return str;
+        return Player.Instance.currentPeachTreeLevel_.Value.ToString();
     }
 
 
@@ -1459,8 +1447,7 @@ public class SaveManager
 
     public static string GetPeachTreeWateringCountStr()
     {
-        string str = Player.Instance.peachTreeWateringCount_.Value.ToString();
-        return str;
+        return Player.Instance.peachTreeWateringCount_.Value.ToString();
     }
 
     public static string GetPeachTreeGiveWateringTimeStr()
@@ -1557,9 +1544,7 @@ public class SaveManager
         }
         // arr[1] only exists when the stored text holds the separator; an entry without it makes
         // this index throw.
-        string rstStr = arr[1];
-
-        return rstStr;
+        return arr[1];
     }
 
     public static string GetSafeIdentifier()

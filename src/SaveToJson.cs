@@ -15,8 +15,6 @@ public class SaveToJson
   /// </summary>
   public static string GetSaveJsonString()
   {
-    string saveJsonstr = string.Empty;
-
     /********************* roleName ,gold, diamond******************************/
     //角色名字,
     var jsonDict = new Dictionary<string, string>();
@@ -111,9 +109,7 @@ public class SaveToJson
 
     // Keys set twice would keep only the last value, since assignment through the indexer
     // overwrites.
-    saveJsonstr = JsonMapper.ToJson(jsonDict);
-
-    return saveJsonstr;
+    return JsonMapper.ToJson(jsonDict);
   }
 
   public static byte[] CompressString(string jsonStr)
