@@ -51,7 +51,7 @@ public class SmallGame_ResultPanel : MonoBehaviour
 
     IEnumerator CaptureScreenScoroutine(string filePath)
     {
-        yield return new WaitForSeconds(0.05f);
+        yield return new WaitForSeconds(ShareUtil.CaptureDelayTime);
 
         // The download link is built from the package and version, for example package "a.b" and
         // version "3" give ".../apk/a.b.3.apk".
