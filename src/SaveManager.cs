@@ -316,17 +316,14 @@ public class SaveManager
     public static string ConvertDateTimeToString(DateTime dateTime)
     {
         long binaryTime = dateTime.ToBinary();
-        string time_str = binaryTime.ToString();
-
-        return time_str;
+        return binaryTime.ToString();
     }
 
     public static DateTime ConvertStringToDateTime(string str)
     {
         long binaryDate = Convert.ToInt64(str);
 
-        DateTime lastLoginTime = DateTime.FromBinary(binaryDate);
-        return lastLoginTime;
+        return DateTime.FromBinary(binaryDate);
     }
 
     public static DateTime ReadDateTime()
@@ -334,10 +331,10 @@ public class SaveManager
         string str = SecurityPrefs.GetString(Tag_LastSaveTime, string.Empty);
         if(str != string.Empty)
         {
-            DateTime lastLoginTime = ConvertStringToDateTime(str);
-            LConsole.Log("上次保存时间 ： " + lastLoginTime.ToString());
+            DateTime lastSaveTime = ConvertStringToDateTime(str);
+            LConsole.Log("上次保存时间 ： " + lastSaveTime.ToString());
 
-            return lastLoginTime;
+            return lastSaveTime;
         }
         else
         {
@@ -345,16 +342,15 @@ public class SaveManager
 
             // When no time is stored, the default DateTime (DateTime.MinValue) is returned and the
             // caller has to handle it.
-            DateTime lastLoginTime = new DateTime();
-            return lastLoginTime;
+            return new DateTime();
         }
     }
 
     // 读取游戏时间。
     private void Read_GameTime()
     {
-        string game_time_stre = GetString("game_time");
-        SetGameTimeFromJson(game_time_stre);
+        string game_time_str = GetString("game_time");
+        SetGameTimeFromJson(game_time_str);
     }
 
     public static void SetGameTimeFromJson(string gameTime)
@@ -475,7 +471,7 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<int>> smallGameScore = Player.Instance.itemUseCountDict_;
+        Dictionary<int, PropertyCrypt<int>> itemUseCount = Player.Instance.itemUseCountDict_;
 
         Dictionary<string, int> dict = LitJson.JsonMapper.ToObject<Dictionary<string, int>>(json_str);
 
@@ -485,13 +481,13 @@ public class SaveManager
 
             // Unlike scores and clothing, item ids missing from the dictionary are created here,
             // so saved counts for new items are kept.
-            if(!smallGameScore.ContainsKey(id))
+            if(!itemUseCount.ContainsKey(id))
             {
                 PropertyCrypt<int> v = new PropertyCrypt<int>();
-                smallGameScore[id] = v;
+                itemUseCount[id] = v;
             }
 
-            smallGameScore[id].Value = kv.Value;
+            itemUseCount[id].Value = kv.Value;
         }
     }
 
@@ -553,7 +549,7 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.achieve_FinishDict_;
+        Dictionary<int, PropertyCrypt<bool>> finishDict = AchievementManager.Instance.achieve_FinishDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
@@ -562,7 +558,7 @@ public class SaveManager
             int id = ConfigUtil.ToInt32(kv.Key);
             // Every saved achievement id must already be a key in achieve_FinishDict_, or the
             // indexer throws.
-            conditionDict[id].Value = kv.Value;
+            finishDict[id].Value = kv.Value;
         }
     }
 
@@ -582,14 +578,14 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.achieve_ReceiveDict_;
+        Dictionary<int, PropertyCrypt<bool>> receiveDict = AchievementManager.Instance.achieve_ReceiveDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
         foreach(KeyValuePair<string, bool> kv in dict)
         {
             int id = ConfigUtil.ToInt32(kv.Key);
-            conditionDict[id].Value = kv.Value;
+            receiveDict[id].Value = kv.Value;
         }
     }
 
@@ -609,14 +605,14 @@ public class SaveManager
             return;
         }
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.lock_FinishDict_;
+        Dictionary<int, PropertyCrypt<bool>> finishDict = AchievementManager.Instance.lock_FinishDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
         foreach(KeyValuePair<string, bool> kv in dict)
         {
             int id = ConfigUtil.ToInt32(kv.Key);
-            conditionDict[id].Value = kv.Value;
+            finishDict[id].Value = kv.Value;
         }
     }
 
@@ -638,14 +634,14 @@ public class SaveManager
         }
         LConsole.Log("SetAchievement_LockReceiveFromJson - 2, json_str : " + json_str);
 
-        Dictionary<int, PropertyCrypt<bool>> conditionDict = AchievementManager.Instance.lock_ReceiveDict_;
+        Dictionary<int, PropertyCrypt<bool>> receiveDict = AchievementManager.Instance.lock_ReceiveDict_;
 
         Dictionary<string, bool> dict = LitJson.JsonMapper.ToObject<Dictionary<string, bool>>(json_str);
 
         foreach(KeyValuePair<string, bool> kv in dict)
         {
             int id = ConfigUtil.ToInt32(kv.Key);
-            conditionDict[id].Value = kv.Value;
+            receiveDict[id].Value = kv.Value;
         }
     }
 
@@ -1163,8 +1159,7 @@ public class SaveManager
             dict[kv.Key] = kv.Value.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
     private void Save_SmallGameScore()
@@ -1186,8 +1181,7 @@ public class SaveManager
             dict[kv.Key] = kv.Value.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
 
@@ -1210,8 +1204,7 @@ public class SaveManager
             json_dict[kv.Key] = kv.Value.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(json_dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(json_dict);
     }
 
     // 存储成就相关。
@@ -1345,8 +1338,7 @@ public class SaveManager
 
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(outter);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(outter);
     }
 
     private void Save_LockCondition()
@@ -1379,8 +1371,7 @@ public class SaveManager
             inner[Tag_IsCompleted] = acfg.isCompleted_.Value;
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(outter);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(outter);
     }
 
     private void Save_HeartLevelTurn()
@@ -1400,8 +1391,7 @@ public class SaveManager
             dict[kv.Key.ToString()] = kv.Value.ToString();
         }
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
     private void Save_CurrentClothing()
@@ -1431,8 +1421,7 @@ public class SaveManager
         dict[Tag_VolumeSet_Music] = Player.Instance.audioMusicVolume_.ToString();
         dict[Tag_VolumeSet_Voice] = Player.Instance.audioVoiceVolume_.ToString();
 
-        string json_str = LitJson.JsonMapper.ToJson(dict);
-        return json_str;
+        return LitJson.JsonMapper.ToJson(dict);
     }
 
 
@@ -1445,8 +1434,7 @@ public class SaveManager
 
     public static string GetCurrentPeachTreeLevelStr()
     {
-        string str = Player.Instance.currentPeachTreeLevel_.Value.ToString();
-        return str;
+        return Player.Instance.currentPeachTreeLevel_.Value.ToString();
     }
 
 
@@ -1459,8 +1447,7 @@ public class SaveManager
 
     public static string GetPeachTreeWateringCountStr()
     {
-        string str = Player.Instance.peachTreeWateringCount_.Value.ToString();
-        return str;
+        return Player.Instance.peachTreeWateringCount_.Value.ToString();
     }
 
     public static string GetPeachTreeGiveWateringTimeStr()
@@ -1557,9 +1544,7 @@ public class SaveManager
         }
         // arr[1] only exists when the stored text holds the separator; an entry without it makes
         // this index throw.
-        string rstStr = arr[1];
-
-        return rstStr;
+        return arr[1];
     }
 
     public static string GetSafeIdentifier()
