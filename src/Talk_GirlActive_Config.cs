@@ -48,8 +48,8 @@ public class Talk_GirlActive_Config
     {
         foreach (var item in dict_)
         {
-            Talk_GirlActive_Config activeTalk = item.Value as Talk_GirlActive_Config;
-            if (!typeDict_.ContainsKey((int)activeTalk.enumChatType_))
+            Talk_GirlActive_Config activeTalk = item.Value;
+            if (!typeDict_.ContainsKey(activeTalk.enumChatType_))
             {
                 List<int> ids = new List<int>();
                 typeDict_[activeTalk.enumChatType_] = ids;

@@ -27,8 +27,8 @@ public class Talk_ManActive_Config
     {
         foreach (var item in dict_)
         {
-            Talk_ManActive_Config activeTalk = item.Value as Talk_ManActive_Config;
-            if (!typeDict_.ContainsKey((int)activeTalk.enumChatType_))
+            Talk_ManActive_Config activeTalk = item.Value;
+            if (!typeDict_.ContainsKey(activeTalk.enumChatType_))
             {
                 List<int> ids = new List<int>();
                 typeDict_[activeTalk.enumChatType_] = ids;
