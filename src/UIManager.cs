@@ -795,19 +795,19 @@ public class UIManager : MonoBehaviour
     private void load_mp4(string path) {
         string tmp_path = GetMp4ResPath(path);
 
-        PakResConfig cf001 = PakManager.Instance.FindZipName_ByMp4(1, path);
-        if (cf001 != null)
+        PakResConfig cf = PakManager.Instance.FindZipName_ByMp4(1, path);
+        if (cf != null)
         {
-            if (cf001.GetCanAccess())
+            if (cf.GetCanAccess())
             {
-                load_mp4_from_pak(tmp_path, cf001);
+                load_mp4_from_pak(tmp_path, cf);
             }
             else
             {
-                PakResConfig cf002 = PakManager.Instance.FindZipName_ByMp4(2, path);
-                if (cf002 != null && cf002.GetCanAccess())
+                PakResConfig sliceCf = PakManager.Instance.FindZipName_ByMp4(2, path);
+                if (sliceCf != null && sliceCf.GetCanAccess())
                 {
-                    load_mp4_from_pak(tmp_path, cf002);
+                    load_mp4_from_pak(tmp_path, sliceCf);
                 }
             }
         }
