@@ -46,7 +46,7 @@ public class TouchScreenEventManager
             if ( eventCf.Verify() )//满足条件的事件，将被推入事件列表
             {
                 //判断当前是否为待机时间
-                if ( eventTypeId == 1 )
+                if ( eventTypeId == (int)TouchScreenEventConfig.EventType.Event_Void )
                 {
                     isStandBy_ = true;
                 }
