@@ -77,16 +77,16 @@ public class UI_Scroll : MonoBehaviour
         if (rootForBounds == null || rootForBounds.childCount == 0)
             return Vector3.zero;
 		
-		Vector3 temp_1 = new Vector3(cam_1.rect.xMin*Screen.width,cam_1.rect.yMin*Screen.height,0);
-		Vector3 temp_2 = new Vector3(cam_1.rect.xMax*Screen.width,cam_1.rect.yMax*Screen.height,0);
+		Vector3 minArea = new Vector3(cam_1.rect.xMin*Screen.width,cam_1.rect.yMin*Screen.height,0);
+		Vector3 maxArea = new Vector3(cam_1.rect.xMax*Screen.width,cam_1.rect.yMax*Screen.height,0);
 		
-		temp_1 = cam_1.ScreenToWorldPoint(temp_1);
-		temp_2 = cam_1.ScreenToWorldPoint(temp_2);
+		minArea = cam_1.ScreenToWorldPoint(minArea);
+		maxArea = cam_1.ScreenToWorldPoint(maxArea);
 		
-        Vector2 maxV = new Vector3(this.mBounds.min.x, this.mBounds.min.y);
-        Vector2 minV = new Vector3(this.mBounds.max.x, this.mBounds.max.y);
+        Vector2 minV = new Vector3(this.mBounds.min.x, this.mBounds.min.y);
+        Vector2 maxV = new Vector3(this.mBounds.max.x, this.mBounds.max.y);
 
-        return NGUIMath.ConstrainRect(maxV, minV, temp_1, temp_2);
+        return NGUIMath.ConstrainRect(minV, maxV, minArea, maxArea);
     }
 
 	//---
@@ -118,8 +118,8 @@ public class UI_Scroll : MonoBehaviour
 
     public void Drag(Vector2 delta)
     {
-		Vector2 tempV_1 = Vector2.Scale(delta, -scale_);
-		this.cam_1.transform.localPosition += (Vector3)tempV_1;
+		Vector2 offset = Vector2.Scale(delta, -scale_);
+		this.cam_1.transform.localPosition += (Vector3)offset;
     }
 	
     void FingerGestures_OnFingerDragBegin(int fingerIndex, Vector2 fingerPos)
@@ -147,8 +147,8 @@ public class UI_Scroll : MonoBehaviour
 		
 		if(fingerIndex == dragFingerIndex)
 		{
-			Vector2 tempV_1 = fingerPos - lastPos_;
-			this.Drag(tempV_1);
+			Vector2 delta = fingerPos - lastPos_;
+			this.Drag(delta);
 			this.lastPos_ = fingerPos;
 			this.hasDrag_ = true;
 		}
