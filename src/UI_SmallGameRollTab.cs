@@ -70,9 +70,9 @@ public class UI_SmallGameRollTab : MonoBehaviour
 				}
 				
 				// 这里是new一个material，不然直接改公共的，所有小游戏图片都被改了
-				Material mmmm = Instantiate(smallGameUIItemTemp.iconTexture.material) as Material;
+				Material iconMaterial = Instantiate(smallGameUIItemTemp.iconTexture.material) as Material;
 				smallGameUIItemTemp.iconTexture.material = null;
-				smallGameUIItemTemp.iconTexture.material = mmmm;
+				smallGameUIItemTemp.iconTexture.material = iconMaterial;
 				// If the icon failed to load, texIcon is null and the card shows no texture. Only
 				// a warning is logged.
 				smallGameUIItemTemp.iconTexture.material.mainTexture = texIcon;

@@ -186,26 +186,26 @@ public class UI_SmallGame_StartButton : MonoBehaviour
 	
 		string baseStrTemp = Localization.instance.Get("info_small_game_property_low_than");
 		
-		string str_val1 = string.Empty;
+		string propertyText = string.Empty;
 
-		string str_val2 = myRatio.ToString("P0");
+		string ratioText = myRatio.ToString("P0");
 		
 		if(Player.Instance.hungeryValue_.Value < myValue)
 		{
 			showDlg = true;
 		
-			str_val1 = Localization.instance.Get("info_small_game_hunger_low_than");
+			propertyText = Localization.instance.Get("info_small_game_hunger_low_than");
 		}
 		else if(Player.Instance.moodValue_.Value < myValue)
 		{
 			showDlg = true;
 		
-			str_val1 = Localization.instance.Get("info_small_game_mood_low_than");
+			propertyText = Localization.instance.Get("info_small_game_mood_low_than");
 		}
 		else if(Player.Instance.healthValue_.Value < myValue)
 		{
 			showDlg = true;
-			str_val1 = Localization.instance.Get("info_small_game_health_low_than");
+			propertyText = Localization.instance.Get("info_small_game_health_low_than");
 		}
 		
 		if(showDlg)
@@ -213,11 +213,11 @@ public class UI_SmallGame_StartButton : MonoBehaviour
 			UIManager.Instance.infoDialogPanel.OnOkFunc = OnOkToContinueStartSmallGame;
 		}
 		
-		Debug.Log("text : " + str_val1);
+		Debug.Log("text : " + propertyText);
 		
-		baseStrTemp = baseStrTemp.Replace("#text#", str_val1);
+		baseStrTemp = baseStrTemp.Replace("#text#", propertyText);
 		baseStrTemp = baseStrTemp.Replace("#num#", myValue.ToString());
-		retStr = baseStrTemp.Replace("#ratio#", str_val2);
+		retStr = baseStrTemp.Replace("#ratio#", ratioText);
 		
 		return retStr;
 	}
