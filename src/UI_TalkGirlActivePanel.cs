@@ -50,7 +50,7 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 	private IEnumerator AutoShowButtonCoroutine(object[] objs)
 	{
 		float timeValue = (float)objs[0];
-		AssetBundle asseb_bundle = objs[1] as AssetBundle;
+		AssetBundle asset_bundle = objs[1] as AssetBundle;
 		
 		yield return new WaitForSeconds(timeValue);
 		
@@ -59,9 +59,9 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 		
 		
 		// The bundle is optional here, so null is allowed.
-		if(null != asseb_bundle)
+		if(null != asset_bundle)
 		{
-			asseb_bundle.Unload(true);
+			asset_bundle.Unload(true);
 		}
 	}
 	
@@ -219,14 +219,14 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 
 		float voiceDurationTemp = voiceAudioTemp.length;
 		
-		int ogg_path_temp = ConfigUtil.GetOggPathFromTime(voiceDurationTemp);
+		int duration = ConfigUtil.GetOggPathFromTime(voiceDurationTemp);
 		
 		ClothingChangeConfig ccfTemp = Player.Instance.clothingConfig_;
-		string clothing_path_temp_temp = ccfTemp.clothingPath_.Value;
-		string ogg_path_temp_temp = "Ogg_Talk/" + clothing_path_temp_temp + "/" + ogg_path_temp.ToString() + ".ogg";
-		LConsole.Log("女友发起的聊天-最后 ： " + ogg_path_temp_temp);
+		string subPath = ccfTemp.clothingPath_.Value;
+		string oggPath = "Ogg_Talk/" + subPath + "/" + duration.ToString() + ".ogg";
+		LConsole.Log("女友发起的聊天-最后 ： " + oggPath);
 		
-		UIManager.Instance.moviePlayer.PlayOggTalk(clothing_path_temp_temp, ogg_path_temp.ToString());
+		UIManager.Instance.moviePlayer.PlayOggTalk(subPath, duration.ToString());
 		
 		UIManager.Instance.voiceAudio_SingleShot.PlayOneShot(voiceAudioTemp, Player.Instance.audioVoiceVolume_);
 
@@ -269,8 +269,8 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 		}
 		
 		// 先计算加成 经过道具加成
-		int heartAfterBuff1 = Player.Instance.GetValueAfterBuff(heartFromConfig);
-		float heartFloat = heartAfterBuff1 * Player.Instance.GetHeartBuffFromPeachTree();
+		int heartAfterBuff = Player.Instance.GetValueAfterBuff(heartFromConfig);
+		float heartFloat = heartAfterBuff * Player.Instance.GetHeartBuffFromPeachTree();
 		int heart_Integer = Mathf.FloorToInt(heartFloat);
 		float heart_Extra = heartFloat - heart_Integer;
 
@@ -284,10 +284,10 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 		Player.Instance.heartValueEachLevel_Extra_.Value = curHeartExtra;
 		
 		// Mood is applied here, after the buff.
-		int moodAfterBuff1 = Player.Instance.GetValueAfterBuff(moodFromConfig);
-		Player.Instance.moodValue_.Value += moodAfterBuff1;
+		int moodAfterBuff = Player.Instance.GetValueAfterBuff(moodFromConfig);
+		Player.Instance.moodValue_.Value += moodAfterBuff;
 		
-		PlayBubble(heart_Integer, heart_Extra, moodAfterBuff1);
+		PlayBubble(heart_Integer, heart_Extra, moodAfterBuff);
 		
 		Hide();
 		

@@ -160,14 +160,14 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		
 		float voiceDurationTemp = voiceAudioTemp.length;
 		
-		int ogg_path_temp = ConfigUtil.GetOggPathFromTime(voiceDurationTemp);
+		int duration = ConfigUtil.GetOggPathFromTime(voiceDurationTemp);
 		
 		ClothingChangeConfig ccfTemp = Player.Instance.clothingConfig_;
-		string clothing_path_temp_temp = ccfTemp.clothingPath_.Value;
-		string ogg_path_temp_temp = "Ogg_Talk/" + clothing_path_temp_temp + "/" + ogg_path_temp.ToString() + ".ogg";
-		LConsole.Log("玩家发起的聊天-女友的回答 ： " + ogg_path_temp_temp);
+		string subPath = ccfTemp.clothingPath_.Value;
+		string oggPath = "Ogg_Talk/" + subPath + "/" + duration.ToString() + ".ogg";
+		LConsole.Log("玩家发起的聊天-女友的回答 ： " + oggPath);
 		
-		UIManager.Instance.moviePlayer.PlayOggTalk(clothing_path_temp_temp, ogg_path_temp.ToString());
+		UIManager.Instance.moviePlayer.PlayOggTalk(subPath, duration.ToString());
 		
 		UIManager.Instance.voiceAudio_SingleShot.PlayOneShot(voiceAudioTemp, Player.Instance.audioVoiceVolume_);
 		
