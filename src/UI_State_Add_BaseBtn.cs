@@ -7,7 +7,7 @@ public class UI_State_Add_BaseBtn : MonoBehaviour
 {
 	protected PropertyCrypt<int> costProperty_;
 	protected PropertyCrypt<int> dstProperty_;
-	protected int maxValve_;
+	protected int maxValue_;
 	protected string infoStr_ = string.Empty;
 	
 	protected void BaseOnPress (bool isPressed)
@@ -43,7 +43,7 @@ public class UI_State_Add_BaseBtn : MonoBehaviour
 		Player.Instance.diamondValue_.Value -= costProperty_.Value;
 		
 		// The stat is set to the cap, not raised by an amount: 40 becomes 100 for the full cost.
-		dstProperty_.Value = maxValve_;
+		dstProperty_.Value = maxValue_;
 		
 		return true;
 	}
