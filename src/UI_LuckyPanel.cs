@@ -172,7 +172,7 @@ public class UI_LuckyPanel : UI_PanelBase {
         //行动点
         float actionV = Player.Instance.ActionValueRatio;
         actionNumSlider.sliderValue = actionV;
-        actionLabel.text = Player.Instance.actionValue_.Value.ToString() + "/" + 600;
+        actionLabel.text = Player.Instance.actionValue_.Value.ToString() + "/" + Player.MaxActionValue;
 
     }
 

@@ -64,7 +64,7 @@ public class UI_MainPanel : UI_PanelBase
         // has no RelationConfig entry.
         heartLabel.text = Player.Instance.heartValueEachLevel_.Value.ToString() + "/" + RelationConfig.dict_[Player.Instance.heartLevel_.Value].heartValueToNextLevel_.Value;
 		// Energy maximum is fixed at 600 here and in the change handler.
-		actionLabel.text = Player.Instance.actionValue_.Value.ToString() + "/" + 600;
+		actionLabel.text = Player.Instance.actionValue_.Value.ToString() + "/" + Player.MaxActionValue;
         goldLabel.text = Player.Instance.goldValue_.Value.ToString();
         diamondLabel.text = Player.Instance.diamondValue_.Value.ToString();
 		heartLevelLabel.text = "Lv" + Player.Instance.heartLevel_.Value.ToString();
@@ -117,7 +117,7 @@ public class UI_MainPanel : UI_PanelBase
     {
         if (oldValue != newValue)
         {
-			actionLabel.text = Player.Instance.actionValue_.Value.ToString() + "/" + 600;
+			actionLabel.text = Player.Instance.actionValue_.Value.ToString() + "/" + Player.MaxActionValue;
 			actionSlider.sliderValue = Player.Instance.ActionValueRatio;
         }
     }

@@ -44,9 +44,9 @@ public class UI_PlayerStatePanel : UI_PanelBase
 		moodSlider.sliderValue = Player.Instance.MoodValueRatio;
 
 		// The denominator is fixed at 100, matching the refill buttons' maximum.
-		hungerLabel.text = Player.Instance.hungeryValue_.Value.ToString() + "/" + 100.ToString();
-		healthLabel.text = Player.Instance.healthValue_.Value.ToString() + "/" + 100.ToString();
-		moodLabel.text = Player.Instance.moodValue_.Value.ToString() + "/" + 100.ToString();
+		hungerLabel.text = Player.Instance.hungeryValue_.Value.ToString() + "/" + Player.MaxStateValue.ToString();
+		healthLabel.text = Player.Instance.healthValue_.Value.ToString() + "/" + Player.MaxStateValue.ToString();
+		moodLabel.text = Player.Instance.moodValue_.Value.ToString() + "/" + Player.MaxStateValue.ToString();
 	}
 	
 	public override void Hide()

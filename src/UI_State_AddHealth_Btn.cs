@@ -13,7 +13,7 @@ public class UI_State_AddHealth_Btn : UI_State_Add_BaseBtn
 	{
 		costProperty_ = Player.Instance.addHealthCostDiamondValue_;
 		dstProperty_ = Player.Instance.healthValue_;
-		maxValue_ = 100;
+		maxValue_ = Player.MaxStateValue;
 		infoStr_ = "info_quick_add_property_health";
 	}
 }

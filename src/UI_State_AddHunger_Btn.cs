@@ -13,7 +13,7 @@ public class UI_State_AddHunger_Btn : UI_State_Add_BaseBtn
 	{
 		costProperty_ = Player.Instance.addHungerCostDiamondValue_;
 		dstProperty_ = Player.Instance.hungeryValue_;
-		maxValue_ = 100;
+		maxValue_ = Player.MaxStateValue;
 		infoStr_ = "info_quick_add_property_hunger";
 	}	
 }
