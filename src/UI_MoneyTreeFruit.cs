@@ -52,11 +52,11 @@ public class UI_MoneyTreeFruit : UnityEngine.MonoBehaviour {
         string iconName = string.Empty;
         // Tree states 1 and 2 use the small icon and 3 and 4 the big one; any other state leaves
         // the name empty, which Contains matches on the first object.
-        if (state == 1) {
+        if (state == MoneyTree.State_Idle) {
             iconName = dcf.smallIcon_;
-        } else if (state == 2) {
+        } else if (state == MoneyTree.State_Culture) {
             iconName = dcf.smallIcon_;
-        } else if (state == 3 || state == 4) {
+        } else if (state == MoneyTree.State_GrownUp || state == MoneyTree.State_Stole) {
             iconName = dcf.bigIcon_;
         }
 
