@@ -96,7 +96,7 @@ public class UI_Scroll : MonoBehaviour
         {
             Vector3 constraintOffset = this.CalculateConstrainOffset();
 
-            if (constraintOffset.magnitude > 0.005f)
+            if (constraintOffset.magnitude > UIUtil.constraintOffsetSize_)
             {
                 if (immediate)
                 {
@@ -166,7 +166,7 @@ public class UI_Scroll : MonoBehaviour
 		if(fingerIndex == dragFingerIndex)
 		{
 			dragFingerIndex = -1;
-			if(timeHold>0.3f)
+			if(timeHold>UIUtil.momentumMaxTime)
 			{
 				verticalMomentum = Vector2.zero;
 				outOfTime_ = true;
@@ -189,13 +189,13 @@ public class UI_Scroll : MonoBehaviour
 		velocity_ = velocity;
 		if(!this.isEnableRoll)
 			return;
-		if(velocity < 1000)
+		if(velocity < UIUtil.threshholdSpeed_)
 			return;
 		
 		if(outOfTime_)
 			return;
 		
-		float rate = velocity/10000;
+		float rate = velocity/UIUtil.maxSwipeSpeed_;
 		rate = Mathf.Clamp(rate,0,1);
 
 		float dis = rate * Screen.height;
@@ -243,7 +243,7 @@ public class UI_Scroll : MonoBehaviour
 			if(verticalMomentum.magnitude>0.01f)
 			{
 				        //move the object
-		        this.cam_1.transform.localPosition += (Vector3)NGUIMath.SpringDampen(ref verticalMomentum, 12, new_deltaTime);
+		        this.cam_1.transform.localPosition += (Vector3)NGUIMath.SpringDampen(ref verticalMomentum, UIUtil.rollStrength_, new_deltaTime);
 		
 				//If finished, constrain to bounds
 				if(!ConstrainToBounds(false))
