@@ -161,8 +161,8 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 	private void PlayBubble(int heart_value, float heart_extra, int mood_value)
 	{
 		Hashtable ht = new Hashtable();
-		UIUtil.AddToHashTable(ht, 4, heart_value, heart_extra);
-		UIUtil.AddToHashTable(ht, 0, mood_value);
+		UIUtil.AddToHashTable(ht, (int)BubbleFontType.bft_Heart, heart_value, heart_extra);
+		UIUtil.AddToHashTable(ht, (int)BubbleFontType.bft_mood, mood_value);
 		UIManager.Instance.PlayBubbleFont(ht);
 	}
 	
@@ -243,7 +243,7 @@ public class UI_TalkGirlActivePanel : MonoBehaviour
 		yield return new WaitForSeconds(timeValue);
 		
 		// tutorial
-		TouchScreenEventManager.Instance.PushEvent_ByType(1);
+		TouchScreenEventManager.Instance.PushEvent_ByType((int)TouchScreenEventConfig.EventType.Event_Void);
 		
 		// 使用体力 ----------------------
 		Player.Instance.actionValue_.Value -= Player.Instance.talkGirlActiveNeedActionValue_.Value;

@@ -184,7 +184,7 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		playingBundle_ = null;
 		
 		// tutorial
-		TouchScreenEventManager.Instance.PushEvent_ByType(1);
+		TouchScreenEventManager.Instance.PushEvent_ByType((int)TouchScreenEventConfig.EventType.Event_Void);
 		
 		// 使用体力 ----------------------
 		Player.Instance.actionValue_.Value -= Player.Instance.talkManActiveNeedActionValue_.Value;
@@ -208,8 +208,8 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		Player.Instance.moodValue_.Value += mood;
 		
 		Hashtable hashTable = new Hashtable();
-		UIUtil.AddToHashTable(hashTable, 4, heart_Integer, heart_Extra);
-		UIUtil.AddToHashTable(hashTable, 0, mood);
+		UIUtil.AddToHashTable(hashTable, (int)BubbleFontType.bft_Heart, heart_Integer, heart_Extra);
+		UIUtil.AddToHashTable(hashTable, (int)BubbleFontType.bft_mood, mood);
 		UIManager.Instance.PlayBubbleFont(hashTable);
 		
 		
