@@ -160,14 +160,14 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		
 		float voiceDurationTemp = voiceAudioTemp.length;
 		
-		int ogg_path_temp = ConfigUtil.GetOggPathFromTime(voiceDurationTemp);
+		int duration = ConfigUtil.GetOggPathFromTime(voiceDurationTemp);
 		
 		ClothingChangeConfig ccfTemp = Player.Instance.clothingConfig_;
-		string clothing_path_temp_temp = ccfTemp.clothingPath_.Value;
-		string ogg_path_temp_temp = "Ogg_Talk/" + clothing_path_temp_temp + "/" + ogg_path_temp.ToString() + ".ogg";
-		LConsole.Log("玩家发起的聊天-女友的回答 ： " + ogg_path_temp_temp);
+		string subPath = ccfTemp.clothingPath_.Value;
+		string oggPath = "Ogg_Talk/" + subPath + "/" + duration.ToString() + ".ogg";
+		LConsole.Log("玩家发起的聊天-女友的回答 ： " + oggPath);
 		
-		UIManager.Instance.moviePlayer.PlayOggTalk(clothing_path_temp_temp, ogg_path_temp.ToString());
+		UIManager.Instance.moviePlayer.PlayOggTalk(subPath, duration.ToString());
 		
 		UIManager.Instance.voiceAudio_SingleShot.PlayOneShot(voiceAudioTemp, Player.Instance.audioVoiceVolume_);
 		
@@ -184,7 +184,7 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		playingBundle_ = null;
 		
 		// tutorial
-		TouchScreenEventManager.Instance.PushEvent_ByType(1);
+		TouchScreenEventManager.Instance.PushEvent_ByType((int)TouchScreenEventConfig.EventType.Event_Void);
 		
 		// 使用体力 ----------------------
 		Player.Instance.actionValue_.Value -= Player.Instance.talkManActiveNeedActionValue_.Value;
@@ -208,8 +208,8 @@ public class UI_TalkManActivePanel : MonoBehaviour
 		Player.Instance.moodValue_.Value += mood;
 		
 		Hashtable hashTable = new Hashtable();
-		UIUtil.AddToHashTable(hashTable, 4, heart_Integer, heart_Extra);
-		UIUtil.AddToHashTable(hashTable, 0, mood);
+		UIUtil.AddToHashTable(hashTable, (int)BubbleFontType.bft_Heart, heart_Integer, heart_Extra);
+		UIUtil.AddToHashTable(hashTable, (int)BubbleFontType.bft_mood, mood);
 		UIManager.Instance.PlayBubbleFont(hashTable);
 		
 		
