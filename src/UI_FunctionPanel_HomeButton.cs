@@ -14,7 +14,7 @@ public class UI_FunctionPanel_HomeButton : MonoBehaviour {
 
 		// Until the first dating event is finished, the home button runs that tutorial event
 		// instead of leaving the scene.
-		if (!HelpManager.Instance.IsEventFinish ((int)HelpConfig_enum.GameEvent10_First_Dating_start)) {
+		if (!HelpManager.Instance.IsEventFinish (HelpConfig_enum.GameEvent10_First_Dating_start)) {
 			HelpManager.Instance.ShowEvent_10 ();
 		} else {
 			JumpToHome ();

@@ -41,10 +41,10 @@ public class UI_GameItem : MonoBehaviour {
                 // itemId_ must be a key in ItemConfig.dict_, or this lookup throws.
                 ItemConfig ic = ItemConfig.dict_ [itemId_];
                 LConsole.Log ("HelpManager.Instance.curEventStateOne_ : " + HelpManager.Instance.curEventStateOne_);
-                LConsole.Log ("HelpConfig_enum.EventStateOne_Event44_LittleGold: " + (int)HelpConfig_enum.EventStateOne_Event44_LittleGold);
+                LConsole.Log ("HelpConfig_enum.EventStateOne_Event44_LittleGold: " + HelpConfig_enum.EventStateOne_Event44_LittleGold);
                 // During the small-gold tutorial step only item 33 responds; it also advances the
                 // tutorial before the normal purchase goes on.
-                if (HelpManager.Instance.curEventStateOne_ == (int)HelpConfig_enum.EventStateOne_Event44_LittleGold) {
+                if (HelpManager.Instance.curEventStateOne_ == HelpConfig_enum.EventStateOne_Event44_LittleGold) {
                         LConsole.Log ("itemId_ : "+itemId_ + ";  __gold_little_id__ : "+__gold_little_id__);
                         if (itemId_ != __gold_little_id__) {
                                 LConsole.Log ("点击的id ： " + itemId_ + "不等于 金币（小）__gold_little_id__ : " + __gold_little_id__);
@@ -55,7 +55,7 @@ public class UI_GameItem : MonoBehaviour {
                         }
                 }
                 // During the small action-value step only item 30 responds.
-                if (HelpManager.Instance.curEventStateOne_ == (int)HelpConfig_enum.EventStateOne_Event46_LittleActionValue) {
+                if (HelpManager.Instance.curEventStateOne_ == HelpConfig_enum.EventStateOne_Event46_LittleActionValue) {
                         if (itemId_ != __action_little_id__) {
                                 LConsole.Log ("点击的id ： " + itemId_ + "不等于 行动值（小）__action_little_id__ : " + __action_little_id__);
                                 return;
