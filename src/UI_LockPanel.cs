@@ -48,15 +48,15 @@ public class UI_LockPanel : UI_PanelBase
     /// </summary>
     void OnRollTabRollFinish(int itemType)
     {
-        if (itemType == 0)
+        if (itemType == (int)LOCK_Panel_Type.TYPE_CATEGORIE)
         {
             titleLabel.localizeText = "lock_video_title";
         }
-        else if (itemType == 1)
+        else if (itemType == (int)LOCK_Panel_Type.TYPE_PIC)
         {
             titleLabel.localizeText = "lock_image_title";
         }
-        else if (itemType == 2)
+        else if (itemType == (int)LOCK_Panel_Type.TYPE_TALK)
         {
             titleLabel.localizeText = "lock_action_title";
         }
