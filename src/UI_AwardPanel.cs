@@ -421,8 +421,8 @@ public class UI_AwardPanel : UI_PanelBase
             UI_AwardVideoItem item_SC = item.GetComponent<UI_AwardVideoItem>();
 
             // Throws if lockId is not in LockConfig.dict_.
-            string prefabName = LockConfig.dict_[lockId].url_1_;
-            item_SC.iconSprite_.spriteName = prefabName;
+            string iconName = LockConfig.dict_[lockId].url_1_;
+            item_SC.iconSprite_.spriteName = iconName;
             item_SC.IsMask = isMask;
 
             // Only the extra grid follows the first-purchase state.
@@ -452,8 +452,8 @@ public class UI_AwardPanel : UI_PanelBase
             item.transform.localScale = Vector3.one;
             UI_AwardImageItem item_SC = item.GetComponent<UI_AwardImageItem>();
 
-            string prefabName = LockConfig.dict_[lockId].icon_;
-            item_SC.iconSprite_.spriteName = "frame_cjtx" + prefabName;
+            string iconName = LockConfig.dict_[lockId].icon_;
+            item_SC.iconSprite_.spriteName = "frame_cjtx" + iconName;
             item_SC.IsMask = isMask;
 
             if (setUICallBack)

@@ -11,8 +11,8 @@ public class UI_DateItem : MonoBehaviour
 		// progress, and later ones show zero. A total of 0 is treated as 1 so the division cannot
 		// fail, which turns 0/0 into 0/1.
 		RelationConfig cf = RelationConfig.GetFirstRelationConfigByRelationValue(dateId_);
-		int levelCount = cf.relationTotalHeartValue_.Value;
-		if (levelCount == 0) levelCount = 1;
+		int totalValue = cf.relationTotalHeartValue_.Value;
+		if (totalValue == 0) totalValue = 1;
 		int curValue = 0;
 		// 当前心情等级
 		if (dateId_ == Player.Instance.curRelationValue_.Value)
@@ -22,17 +22,17 @@ public class UI_DateItem : MonoBehaviour
 		// 小于当前心情等级
 		else if (dateId_ < Player.Instance.curRelationValue_.Value)
 		{
-			curValue = levelCount;
+			curValue = totalValue;
 		}
 		else
 		{
 			curValue = 0;
 		}
 
-		float per = (float)curValue / (float)levelCount;
+		float per = (float)curValue / (float)totalValue;
 		progressSlider.sliderValue = per;
 
-		progressLabel.text = curValue.ToString() + "/" + levelCount.ToString();
+		progressLabel.text = curValue.ToString() + "/" + totalValue.ToString();
 	}
 
 	/// <summary>

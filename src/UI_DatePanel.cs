@@ -66,8 +66,8 @@ public class UI_DatePanel : UI_PanelBase
         if (HelpManager.Instance.is_back_to_date_panel_)
         {
             Vector3 pos = UIManager.Instance.DatePanel.help_show_level2_cam_pos_.transform.localPosition;
-            Vector3 pos2 = scrollPanel.GetComponent<UI_Scroll>().cam_1.transform.localPosition;
-            if (pos2 != pos)
+            Vector3 camPos = scrollPanel.GetComponent<UI_Scroll>().cam_1.transform.localPosition;
+            if (camPos != pos)
             {
                 scrollPanel.GetComponent<UI_Scroll>().cam_1.transform.localPosition = pos;
             }

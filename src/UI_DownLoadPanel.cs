@@ -32,9 +32,9 @@ public class UI_DownLoadPanel : UI_PanelBase
         List<PakResConfig> sortedList = PakManager.Instance.GetSortedList(1);
         for (int i = 0; i < sortedList.Count; ++i)
         {
-            PakResConfig item = sortedList[i];
+            PakResConfig pakConfig = sortedList[i];
 
-            if (item.IsInStreamAssetsPath())
+            if (pakConfig.IsInStreamAssetsPath())
             {
                 continue;
             }
@@ -47,13 +47,13 @@ public class UI_DownLoadPanel : UI_PanelBase
             obj.transform.localScale = Vector3.one;
 
             UI_DownLoadUIItem item_SC = obj.GetComponent<UI_DownLoadUIItem>();
-            item_SC.pakConfig_ = item;
-            item_SC.titleLabel_.localizeText = item.name_;
-            item_SC.volumeLabel_.text = item.volumeSize_.ToString("F3") + "MB";
+            item_SC.pakConfig_ = pakConfig;
+            item_SC.titleLabel_.localizeText = pakConfig.name_;
+            item_SC.volumeLabel_.text = pakConfig.volumeSize_.ToString("F3") + "MB";
 
             // The icon sprite is named by the hundreds of uiIndex_ minus one; e.g. 305 gives
             // sprite "2".
-            int imageIndex = item.uiIndex_ / 100 - 1;
+            int imageIndex = pakConfig.uiIndex_ / 100 - 1;
             item_SC.iconSprite_.spriteName = imageIndex.ToString();
 
 
