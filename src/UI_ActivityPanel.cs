@@ -153,7 +153,6 @@ public class UI_ActivityPanel : UI_PanelBase
 
 	void CreateItems()
 	{
-		GameObject item = activityItemPrefab_;
 		List<ActivityConfig> list = ActivityConfig.GetListSortedById();
 		for (int i = 0; i < list.Count; ++i)
 		{
@@ -165,7 +164,7 @@ public class UI_ActivityPanel : UI_PanelBase
 				continue;
 			}
 
-			GameObject go = (GameObject)GameObject.Instantiate(item);
+			GameObject go = (GameObject)GameObject.Instantiate(activityItemPrefab_);
 			UI_ActivityItem activityItem = go.GetComponent<UI_ActivityItem>();
 			activityItem.titleLabel_.localizeText = cf.title_;
 			activityItem.cf_ = cf;

@@ -12,11 +12,10 @@ public class UI_ClothingChangeRollTab : MonoBehaviour
 		int girlIndex = Player.Instance.clothingConfig_.enum_girl_index_.Value;
 
 		List<int> idList = ClothingChangeConfig.girlClothingDict_[girlIndex];
-		GameObject item = itemPrefab;
 
 		for (int i = 0; i < idList.Count; ++i)
 		{
-			GameObject go = (GameObject)GameObject.Instantiate(item);
+			GameObject go = (GameObject)GameObject.Instantiate(itemPrefab);
 
 			// 拿到item 数值
 			ClothingChangeConfig cf = ClothingChangeConfig.dict_[idList[i]];
