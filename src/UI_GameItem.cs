@@ -55,7 +55,7 @@ public class UI_GameItem : MonoBehaviour {
                         }
                 }
                 // During the small action-value step only item 30 responds.
-                if (HelpManager.Instance.curEventStateOne_ == (int)HelpConfig_enum.EventStateOne_Event46_LittleActionValue) {
+                if (HelpManager.Instance.curEventStateOne_ == (int)HelpConfig_enum.EventStateOne_Event45_LittleActionValue) {
                         if (itemId_ != __action_little_id__) {
                                 LConsole.Log ("点击的id ： " + itemId_ + "不等于 行动值（小）__action_little_id__ : " + __action_little_id__);
                                 return;
