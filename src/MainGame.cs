@@ -210,8 +210,8 @@ public class MainGame : MonoBehaviour
 
 	void OnLoginServerTime_Done(DateTime currentTime)
 	{
-		// Reads and writes the key string.Empty. That is a different key from "LastSaveTime",
-		// which chooses which callback runs.
+		// Reads and writes the key Tag_LastLoginTime, the empty string. That is a different key
+		// from Tag_LastSaveTime, which chooses which callback runs.
 		string lastLoginDate = SecurityPrefs.GetString(SaveManager.Tag_LastLoginTime, string.Empty);
 
 		if (lastLoginDate != string.Empty)
