@@ -50,8 +50,8 @@ public class UI_MoneyTreeFruit : UnityEngine.MonoBehaviour {
         }
         int state = Player.Instance.moneyTree_.fruitState_.Value;
         string iconName = string.Empty;
-        // Tree states 1 and 2 use the small icon and 3 and 4 the big one; any other state leaves
-        // the name empty, which Contains matches on the first object.
+        // Idle and Culture use the small icon, GrownUp and Stole the big one; any other state
+        // leaves the name empty, which Contains matches on the first object.
         if (state == MoneyTree.State_Idle) {
             iconName = dcf.smallIcon_;
         } else if (state == MoneyTree.State_Culture) {
